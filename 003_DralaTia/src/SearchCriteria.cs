@@ -1,0 +1,12 @@
+namespace DralaTia
+{
+	public enum SearchCriteria
+	{
+		ByName,
+		ByModifiedFromDate,
+		ByModifiedToDate,
+		ByModifiedFromAndToDates,
+		ByNameAndModifiedDates,
+		ByNameOrModifiedDates
+	}
+}
