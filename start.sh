@@ -1,0 +1,33 @@
+#!/usr/bin/env bash
+# Starts PSW Share Web UI here, after `dotnet build PSWShare.sln`:
+# the proxy service stand-in (port 1503) over a fresh copy of the sample share, fastcgi-mono-server4
+# hosting the applications, and nginx on port 80 in front of it. stop.sh stops them by their saved pids.
+set -eu
+ROOT=$(cd "$(dirname "$0")" && pwd)
+RUN=$ROOT/run
+"$ROOT/stop.sh" 2>/dev/null || true
+mkdir -p "$RUN/logs"
+
+# the share the proxy stand-in serves
+rm -rf "$RUN/share"
+cp -r "$ROOT/stubs/share" "$RUN/share"
+mono "$ROOT/stubs/ProxyService/bin/Debug/net48/ProxyService.exe" "$RUN/share" > "$RUN/logs/proxy.log" 2>&1 &
+echo $! > "$RUN/proxy.pid"
+
+APPS="/PSWShareWebService:$ROOT/006_PSWShareWebService"
+(cd "$RUN" && MONO_IOMAP=all exec fastcgi-mono-server4 --applications="$APPS" --socket=tcp:127.0.0.1:9000 \
+    > "$RUN/logs/fastcgi.log" 2>&1) &
+echo $! > "$RUN/fastcgi.pid"
+
+nginx -p "$RUN/" -c "$ROOT/hosting/nginx.conf"
+
+# wait until the sites answer (the first request compiles them)
+for i in $(seq 1 60); do
+    if curl -sf -o /dev/null http://localhost/PSWShareWebService/PSWShareWebService.asmx; then
+        echo "PSW Share Web UI is up: http://localhost/PSWShareWebService/PSWShareWebService.asmx"
+        exit 0
+    fi
+    sleep 2
+done
+echo "the sites did not answer; see $RUN/logs" >&2
+exit 1
