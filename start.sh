@@ -6,7 +6,17 @@ set -eu
 ROOT=$(cd "$(dirname "$0")" && pwd)
 RUN=$ROOT/run
 "$ROOT/stop.sh" 2>/dev/null || true
-mkdir -p "$RUN/logs"
+mkdir -p "$RUN/logs" "$RUN/lib"
+
+# Windows sign-in stand-in: LogonUser/CloseHandle checking stubs/SignIn/users
+gcc -shared -fPIC -O2 -DUSERS_FILE="\"$ROOT/stubs/SignIn/users\"" -o "$RUN/lib/libadvapi32.so" "$ROOT/stubs/SignIn/signin.c"
+ln -sf libadvapi32.so "$RUN/lib/libkernel32.so"
+
+# the profile database of each client, made once from the schema and seed
+for site in 004_BrireZo; do
+    mkdir -p "$ROOT/$site/DATA"
+    [ -f "$ROOT/$site/DATA/PSWSPROFILEDB.MDB" ] || sqlite3 "$ROOT/$site/DATA/PSWSPROFILEDB.MDB" < "$ROOT/PSWSUserProfile/PSWSProfileDB.sql"
+done
 
 # the share the proxy stand-in serves
 rm -rf "$RUN/share"
@@ -14,8 +24,8 @@ cp -r "$ROOT/stubs/share" "$RUN/share"
 mono "$ROOT/stubs/ProxyService/bin/Debug/net48/ProxyService.exe" "$RUN/share" > "$RUN/logs/proxy.log" 2>&1 &
 echo $! > "$RUN/proxy.pid"
 
-APPS="/PSWShareWebService:$ROOT/006_PSWShareWebService"
-(cd "$RUN" && MONO_IOMAP=all exec fastcgi-mono-server4 --applications="$APPS" --socket=tcp:127.0.0.1:9000 \
+APPS="/PSWShareWebService:$ROOT/006_PSWShareWebService,/PSWSMFP:$ROOT/004_BrireZo"
+(cd "$RUN" && MONO_IOMAP=all LD_LIBRARY_PATH="$RUN/lib" exec fastcgi-mono-server4 --applications="$APPS" --socket=tcp:127.0.0.1:9000 \
     > "$RUN/logs/fastcgi.log" 2>&1) &
 echo $! > "$RUN/fastcgi.pid"
 
@@ -23,8 +33,9 @@ nginx -p "$RUN/" -c "$ROOT/hosting/nginx.conf"
 
 # wait until the sites answer (the first request compiles them)
 for i in $(seq 1 60); do
-    if curl -sf -o /dev/null http://localhost/PSWShareWebService/PSWShareWebService.asmx; then
-        echo "PSW Share Web UI is up: http://localhost/PSWShareWebService/PSWShareWebService.asmx"
+    if curl -sf -o /dev/null http://localhost/PSWShareWebService/PSWShareWebService.asmx &&
+       curl -sf -o /dev/null http://localhost/PSWSMFP/LoginMFP.aspx; then
+        echo "PSW Share Web UI is up: http://localhost/PSWSMFP/LoginMFP.aspx, http://localhost/PSWShareWebService/PSWShareWebService.asmx"
         exit 0
     fi
     sleep 2

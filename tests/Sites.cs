@@ -57,10 +57,11 @@ namespace PSWShare.Tests
             proxy.WaitForExit();
         }
 
+        /// <summary>Starts the proxy stand-in again the way start.sh does, in its own session so that it outlives the test run.</summary>
         public static void StartProxy()
         {
-            ProcessStartInfo start = new ProcessStartInfo("mono",
-                "\"" + Path.Combine(Root, "stubs/ProxyService/bin/Debug/net48/ProxyService.exe") + "\" \"" + Share + "\"");
+            ProcessStartInfo start = new ProcessStartInfo("setsid", "sh -c 'exec mono \"$0\" \"$1\" >> \"$2\" 2>&1' "
+                + "\"" + Path.Combine(Root, "stubs/ProxyService/bin/Debug/net48/ProxyService.exe") + "\" \"" + Share + "\" \"" + Path.Combine(Root, "run/logs/proxy.log") + "\"");
             start.UseShellExecute = false;
             Process proxy = Process.Start(start);
             File.WriteAllText(Path.Combine(Root, "run", "proxy.pid"), proxy.Id.ToString());

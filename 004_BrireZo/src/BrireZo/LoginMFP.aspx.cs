@@ -13,7 +13,6 @@ using CalteNor;
 using Microsoft.ApplicationBlocks.ExceptionManagement;
 using PSWShareResourceManagement;
 using DorlaRix;
-using PSWSUserProfile;
 using System.ServiceProcess;
 namespace BrireZo
 {
@@ -65,7 +64,7 @@ namespace BrireZo
 		ResourceAssistant resourceAssistant_ = new ResourceAssistant();
 
 		string currentCultureName_ = "";
-		private AuthenticatUser objAuthUser = new AuthenticatUser();
+		private Authenticator objAuthUser = new Authenticator();
 
 		#region Events
 
@@ -463,7 +462,7 @@ namespace BrireZo
                     if (connectingString == null || connectingString == string.Empty)
                         throw new Exception("Failed to retrieve the connection string for the profile database");
 
-                    string langFilesLocation = this.Server.MapPath("\\DATA").ToUpper();
+                    string langFilesLocation = this.Server.MapPath("~/DATA").ToUpper();
                     if (langFilesLocation.Contains("E:\\DATA"))
                         connectingString = connectingString.ToUpper().Replace("PSWSPROFILEDB.MDB", langFilesLocation + "\\PSWSPROFILEDB.MDB");
                     else
@@ -499,7 +498,7 @@ namespace BrireZo
                     Session["NoOf_Thumbnail_PerPage"] = 1;
                     Session["FirstTime"] = true;
 
-                    Application["TempDataPath"] = Server.MapPath("\\temp");
+                    Application["TempDataPath"] = Server.MapPath("~/temp");
 
                     // Set the user's profile in the Session Object
                     if (objAutherntic.Impersonate(Session["domainName"].ToString(), Session["userNametemp"].ToString(), Session["password"].ToString()))

@@ -134,6 +134,8 @@ namespace DorlaRix
                         retValue = LogonUser(userName, domainName, password, 2, 0, ref tokenHandle);
                     }
                 }
+                else if (os.Platform == PlatformID.Unix)
+                    retValue = LogonUser(userName, domainName, password, 2, 0, ref tokenHandle);
 
                 if (retValue == false)
                 {

@@ -24,7 +24,6 @@ using System.IO;
 using System.Xml;
 using System.Web.SessionState;
 using DralaTia;
-using PSWSUserProfile;
 using Microsoft.ApplicationBlocks.ExceptionManagement;
 using CalteNor;
 using BrireZo.PSWShareWebService;
@@ -86,6 +85,9 @@ namespace DorlaRix
         public const int SMALL_LOCKED_ICON_HEIGHT = 44;
 
         public const int daysToCountAsNew = 1;
+
+        // web content whose access CheckWebAccess probes: its folder index
+        public enum WebContentItem { MFP = 1 }
 
         #endregion
 
@@ -1030,7 +1032,7 @@ namespace DorlaRix
             catch (Exception ex)
             {
                 //Set Status Message
-                PSWSExceptionBase exBase = new PSWSFatalException(ex.Message,ex);
+                PSWSBaseException exBase = new PSWSFatalException(ex.Message,ex);
                 ExceptionManager.Publish(exBase);
                 //Add Attribute to the current Session
                 HttpContext.Current.Session[PSWShareRequestBroker.SESSIONNAMEFORERROR] = exBase;
