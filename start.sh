@@ -24,6 +24,10 @@ cp -r "$ROOT/stubs/share" "$RUN/share"
 mono "$ROOT/stubs/ProxyService/bin/Debug/net48/ProxyService.exe" "$RUN/share" > "$RUN/logs/proxy.log" 2>&1 &
 echo $! > "$RUN/proxy.pid"
 
+# WebForm3 streams C:\Swift3D.pdf, which Mono resolves to C:/Swift3D.pdf under the server's working directory
+mkdir -p "$RUN/C:"
+cp "$ROOT/stubs/Swift3D.pdf" "$RUN/C:/Swift3D.pdf"
+
 APPS="/PSWShareWebService:$ROOT/006_PSWShareWebService,/PSWSMFP:$ROOT/004_BrireZo"
 (cd "$RUN" && MONO_IOMAP=all LD_LIBRARY_PATH="$RUN/lib" exec fastcgi-mono-server4 --applications="$APPS" --socket=tcp:127.0.0.1:9000 \
     > "$RUN/logs/fastcgi.log" 2>&1) &

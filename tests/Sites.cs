@@ -44,6 +44,12 @@ namespace PSWShare.Tests
             }
         }
 
+        /// <summary>The ID the proxy gives a folder under the share root.</summary>
+        public static int FolderID(string name)
+        {
+            return DralaTia.DralaTiaManager.GetFolderObjectFromXML(Soap("GetFolderStructure", ""), 7).GetFolderByName(name).FolderID;
+        }
+
         static string SecurityElementEscape(string text)
         {
             return System.Security.SecurityElement.Escape(text);

@@ -21,7 +21,7 @@ namespace PSWShare.Tests
 
         static int OfficeID()
         {
-            return Child(Folder("GetFolderStructure", ""), "Office").FolderID;
+            return Sites.FolderID("Office");
         }
 
         static string Search(string criteria, bool subFolders, int folder, string name, string from, string to)

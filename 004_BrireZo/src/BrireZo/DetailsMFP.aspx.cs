@@ -664,7 +664,7 @@ public class DetailsMFP : System.Web.UI.Page
                 intStartVal = CurrentPage * objFile.PageSize;
                 intEndVal = ((CurrentPage + 1) * objFile.PageSize) - 1;
                 intStartVALOfDisplay = intStartVal + 1;
-                intEndVALOfDisplay = intEndVal;
+                intEndVALOfDisplay = intEndVal + 1;
 
             }
 
@@ -1097,6 +1097,7 @@ public class DetailsMFP : System.Web.UI.Page
             //if the page load is not a post back event of the page
             if (!IsPostBack)
             {
+                Session["sessdtFileInfo"] = null;   // a new request of the page may show another folder
                 //if hid value is true DetailsFilesPanel displayed and FoldersFilesPanel hide
                 if (Convert.ToBoolean(Session["DetailsPanelStatus"].ToString()))
                 {
