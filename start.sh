@@ -13,7 +13,7 @@ gcc -shared -fPIC -O2 -DUSERS_FILE="\"$ROOT/stubs/SignIn/users\"" -o "$RUN/lib/l
 ln -sf libadvapi32.so "$RUN/lib/libkernel32.so"
 
 # the profile database of each client, made once from the schema and seed
-for site in 004_BrireZo; do
+for site in 004_BrireZo 005_DorlaRix; do
     mkdir -p "$ROOT/$site/DATA"
     [ -f "$ROOT/$site/DATA/PSWSPROFILEDB.MDB" ] || sqlite3 "$ROOT/$site/DATA/PSWSPROFILEDB.MDB" < "$ROOT/PSWSUserProfile/PSWSProfileDB.sql"
 done
@@ -28,7 +28,7 @@ echo $! > "$RUN/proxy.pid"
 mkdir -p "$RUN/C:"
 cp "$ROOT/stubs/Swift3D.pdf" "$RUN/C:/Swift3D.pdf"
 
-APPS="/PSWShareWebService:$ROOT/006_PSWShareWebService,/PSWSMFP:$ROOT/004_BrireZo"
+APPS="/PSWShareWebService:$ROOT/006_PSWShareWebService,/PSWSMFP:$ROOT/004_BrireZo,/:$ROOT/005_DorlaRix"
 (cd "$RUN" && MONO_IOMAP=all LD_LIBRARY_PATH="$RUN/lib" exec fastcgi-mono-server4 --applications="$APPS" --socket=tcp:127.0.0.1:9000 \
     > "$RUN/logs/fastcgi.log" 2>&1) &
 echo $! > "$RUN/fastcgi.pid"
@@ -38,8 +38,9 @@ nginx -p "$RUN/" -c "$ROOT/hosting/nginx.conf"
 # wait until the sites answer (the first request compiles them)
 for i in $(seq 1 60); do
     if curl -sf -o /dev/null http://localhost/PSWShareWebService/PSWShareWebService.asmx &&
-       curl -sf -o /dev/null http://localhost/PSWSMFP/LoginMFP.aspx; then
-        echo "PSW Share Web UI is up: http://localhost/PSWSMFP/LoginMFP.aspx, http://localhost/PSWShareWebService/PSWShareWebService.asmx"
+       curl -sf -o /dev/null http://localhost/PSWSMFP/LoginMFP.aspx &&
+       curl -s -o /dev/null http://localhost/Login.aspx; then
+        echo "PSW Share Web UI is up: http://localhost/Login.aspx, http://localhost/PSWSMFP/LoginMFP.aspx, http://localhost/PSWShareWebService/PSWShareWebService.asmx"
         exit 0
     fi
     sleep 2

@@ -316,6 +316,12 @@ namespace DralaTia
 		{ get { return pdfFileSize_; } }
 
 		/// <summary>
+		/// The file size of the pdf document in KB
+		/// </summary>
+		public double PDFFileSizeInKB
+		{ get { return pdfFileSize_ / 1024.0; } }
+
+		/// <summary>
 		/// The file's comment
 		/// </summary>
 		public string Comment

@@ -23,6 +23,7 @@ namespace DralaTia
 		public int Color { get { return  this.color_; } }
 		public int TotalFiles { get { return  this.totalFiles_; } }
 		public string Path { get { return  this.path_; } }
+		public string relativePath { get { return  this.path_; } }
 		public System.DateTime CreationDateTime { get { return  this.creationDateTime_; } }
 		public int ChildCount { get { return  this.childCount_; } }
 		public bool Display { get { return  this.display_; } }
@@ -50,11 +51,11 @@ namespace DralaTia
 		public bool UserHasFullControl { get { return this.userHasFullControl_; } }
 		public bool UserCanModify { get { return this.userCanModify_; } }
 		public bool UserCanRead { get { return this.userCanRead_; } }
-		public bool UserHasPermission { get { return this.UserCanModify || this.UserHasFullControl; } }
+		public bool UserHasModifyPermission { get { return this.UserCanModify || this.UserHasFullControl; } }
 		public bool InheritedFullControl { get { return this.inheritedFullControl_; } }
 		public bool InheritedModify { get { return this.inheritedModify_; } }
 		public bool InheritedRead { get { return this.inheritedRead_; } }
-		public bool UserHasInheritedPermission { get { return this.InheritedModify || this.InheritedFullControl; } }
+		public bool UserHasInheritedModifyPermission { get { return this.InheritedModify || this.InheritedFullControl; } }
 		public ThumbNailPDFCollection ThumbNailPDFCollection { get { return this.thumbNailPDFs_; } }
 		#endregion
 

@@ -127,6 +127,8 @@ namespace DorlaRix
                         }
                     }
                 }
+                else if (osInfo.Platform == PlatformID.Unix)
+                    bRetVal = LogonUser(userName, domainName, password, 2, 0, ref tokenHandle);
 
                 if (false == bRetVal)
                 {

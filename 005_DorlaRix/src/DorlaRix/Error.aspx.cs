@@ -14,7 +14,6 @@ using System.Security.Principal;
 using Microsoft.ApplicationBlocks.ExceptionManagement;
 using CalteNor;
 using DralaTia;
-using PSWSUserProfile;
 using PSWShareResourceManagement;
 
 namespace DorlaRix

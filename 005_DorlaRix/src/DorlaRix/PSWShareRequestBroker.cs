@@ -5,7 +5,6 @@ using System.Text;
 using System.Xml;
 using System.Security.Cryptography;
 using DralaTia;
-using PSWSUserProfile;
 using CalteNor;
 
 using DorlaRix.PSWShareWebService;

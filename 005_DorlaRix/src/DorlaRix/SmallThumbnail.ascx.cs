@@ -9,7 +9,7 @@ using System.Web.SessionState;
 using System.Drawing;
 using DralaTia;
 using CalteNor;
-using CalteNor.ZENRIVIAExceptionBase;
+using ZENRIVIAFatalException = CalteNor.PSWSFatalException;
 using Microsoft.ApplicationBlocks.ExceptionManagement;
 using PSWShareResourceManagement;
 using System.Windows.Forms;

@@ -742,7 +742,7 @@ namespace PSWSharePCWebClient
                         {
                             //DATA 경로가 다를 경우 Webconfig의 PSWSProfileDB 경로를 수정한다.
                             //항상 DATA의 경로가 바르다고는 장담할 수 없으므로 수정해
-                            if (Server.MapPath("\\DATA").ToUpper().Contains("E:\\DATA"))
+                            if (Server.MapPath("~/DATA").ToUpper().Contains("E:\\DATA"))
                             {
                                 TmpPath = TmpPath.ToUpper().Replace("PSWSPROFILEDB.MDB", "DATA\\PSWSPROFILEDB.MDB");
                             }

@@ -14,7 +14,6 @@ using Microsoft.ApplicationBlocks.ExceptionManagement;
 using System.Drawing;
 using PSWShareResourceManagement;
 using CalteNor;
-using PSWSUserProfile;
 using DralaTia;
 using DorlaRix;
 

@@ -514,7 +514,7 @@ namespace PSWSharePCWebClient
 						throw (new PSWSFatalException("(PSWShare Web UI) Failed to retrieve the connection string for the profile database"));
 					}
 
-					string appPath = Server.MapPath("\\DATA").ToUpper();
+					string appPath = Server.MapPath("~/DATA").ToUpper();
 					if (appPath.Contains("E:\\DATA"))
 					{
 						userProfileDBPath = userProfileDBPath.ToUpper().Replace("PSWSPROFILEDB.MDB", "DATA\\PSWSPROFILEDB.MDB");

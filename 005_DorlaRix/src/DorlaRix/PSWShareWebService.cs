@@ -4,18 +4,24 @@ using System.Web.Services;
 using System.Web.Services.Protocols;
 using DralaTia;
 
+// Compiled into both clients: as DorlaRix.PSWShareWebService for the PC client and, with MFP_CLIENT defined,
+// as BrireZo.PSWShareWebService for the MFP client.
+#if MFP_CLIENT
 namespace BrireZo.PSWShareWebService
+#else
+namespace DorlaRix.PSWShareWebService
+#endif
 {
     /// <summary>
-    /// SOAP client of the PSW Share web service (PSWShareWebService.asmx) with the methods the MFP client's
-    /// PSWShareRequestBroker calls; its URL is the appSetting "BrireZo.PSWShareWebService.PSWShareWebService".
+    /// SOAP client of the PSW Share web service (PSWShareWebService.asmx) with the methods the client's
+    /// PSWShareRequestBroker calls; its URL is the appSetting named after this class (namespace included).
     /// </summary>
     [WebServiceBinding(Name = "PSWShareWebServiceSoap", Namespace = "http://tempuri.org/")]
     public class PSWShareWebService : SoapHttpClientProtocol
     {
         public PSWShareWebService()
         {
-            this.Url = ConfigurationManager.AppSettings["BrireZo.PSWShareWebService.PSWShareWebService"];
+            this.Url = ConfigurationManager.AppSettings[typeof(PSWShareWebService).FullName];
         }
 
         [SoapDocumentMethod("http://tempuri.org/GetAllFolders")]
@@ -23,6 +29,14 @@ namespace BrireZo.PSWShareWebService
         {
             return (string)this.Invoke("GetAllFolders", new object[] { sessionHost, sessionUser })[0];
         }
+
+#if !MFP_CLIENT
+        [SoapDocumentMethod("http://tempuri.org/GetFolderStructure")]
+        public string GetFolderStructure(string sessionHost, string sessionUser)
+        {
+            return (string)this.Invoke("GetFolderStructure", new object[] { sessionHost, sessionUser })[0];
+        }
+#endif
 
         [SoapDocumentMethod("http://tempuri.org/GetFolderByIndex")]
         public string GetFolderByIndex(string sessionHost, string sessionUser, int folderIndex)
