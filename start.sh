@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts PSW Share Web UI here, after `dotnet build PSWShare.sln`:
-# the proxy service stand-in (port 1503) over a fresh copy of the sample share, fastcgi-mono-server4
+# the proxy service stand-in (port 1503) over a fresh copy of the sample share, Xvfb, fastcgi-mono-server4
 # hosting the applications, and nginx on port 80 in front of it. stop.sh stops them by their saved pids.
 set -eu
 ROOT=$(cd "$(dirname "$0")" && pwd)
@@ -28,8 +28,12 @@ echo $! > "$RUN/proxy.pid"
 mkdir -p "$RUN/C:"
 cp "$ROOT/stubs/Swift3D.pdf" "$RUN/C:/Swift3D.pdf"
 
+# the thumbnail controls measure text with System.Windows.Forms, which needs an X display
+Xvfb :99 -screen 0 1024x768x24 -nolisten tcp > "$RUN/logs/xvfb.log" 2>&1 &
+echo $! > "$RUN/xvfb.pid"
+
 APPS="/PSWShareWebService:$ROOT/006_PSWShareWebService,/PSWSMFP:$ROOT/004_BrireZo,/:$ROOT/005_DorlaRix"
-(cd "$RUN" && MONO_IOMAP=all LD_LIBRARY_PATH="$RUN/lib" exec fastcgi-mono-server4 --applications="$APPS" --socket=tcp:127.0.0.1:9000 \
+(cd "$RUN" && MONO_IOMAP=all DISPLAY=:99 LD_LIBRARY_PATH="$RUN/lib" exec fastcgi-mono-server4 --applications="$APPS" --socket=tcp:127.0.0.1:9000 \
     > "$RUN/logs/fastcgi.log" 2>&1) &
 echo $! > "$RUN/fastcgi.pid"
 

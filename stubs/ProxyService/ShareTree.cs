@@ -121,7 +121,9 @@ namespace PSWShareProxyService
             folder.SetAttribute("space", "");
             folder.SetAttribute("folderID", FolderID(dir).ToString());
             folder.SetAttribute("folderName", dir.Name);
-            folder.SetAttribute("defaultFolder", isRoot ? "True" : "False");
+            // the default folder is the share's first sub folder, the folder the MFP client opens first
+            bool isDefault = !isRoot && FolderID(dir.Parent) == 1 && SubFolders(dir.Parent)[0].FullName == dir.FullName;
+            folder.SetAttribute("defaultFolder", isDefault ? "True" : "False");
             folder.SetAttribute("parentFolderID", isRoot ? "0" : FolderID(dir.Parent).ToString());
             folder.SetAttribute("shared", "False");
             folder.SetAttribute("totalFiles", pdfs.Length.ToString());

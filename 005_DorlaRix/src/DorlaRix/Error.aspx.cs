@@ -248,7 +248,6 @@ namespace DorlaRix
                 if (!isClosing_)
                 {
                     Session["_NavCurrentPage"] = null;
-                    Session["_InternalSessionID"] = null;
                     Session.Abandon();
                     Response.Redirect("~/Login.aspx" + "?" + "culture=" + CurrentCultureName);
                 }

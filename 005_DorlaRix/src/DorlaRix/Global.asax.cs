@@ -20,6 +20,9 @@ namespace DorlaRix
 	{
 		protected void Application_Start(Object sender, EventArgs e)
 		{
+			// Mono sets no synchronization context for a request, so the thumbnails' Windows Forms labels would install theirs
+			// and the web service calls made later on the same thread would wait for it forever
+			System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
 		}
 
 		protected void Application_End(Object sender, EventArgs e)
@@ -116,12 +119,12 @@ namespace DorlaRix
 		{
 			try
 			{
-                if (Session["_Authenticator"] != null)
+                if (Session["_Authenticator"] is Authenticator)
 				{
 					((Authenticator)Session["_Authenticator"]).Undo();
 				}
 
-				string thumbnailTempDir = Server.MapPath("thmbTemp" + InternalSessionID);
+				string thumbnailTempDir = HttpRuntime.AppDomainAppPath + "Images\\thmbTemp" + InternalSessionID;
 				if (Directory.Exists(thumbnailTempDir))
 				{
 					Directory.Delete(thumbnailTempDir, true);
