@@ -922,6 +922,7 @@ namespace PSWSharePCWebClient
 					Session["_LastError"] = new CalteNor.PSWSFatalException("Web Security: Failed to retrieve file", exc);
 					Response.Redirect("~/Error.aspx?culture=" + CurrentCultureName);
 				}
+                else throw; // Mono does not always raise Response.End's abort again after this catch
             }
 
         }
