@@ -60,16 +60,7 @@ namespace PSWShare.Tests
         [Fact]
         public void WithTheProxyStoppedLoginShowsTheErrorPageWhoseCloseReturnsToLogin()
         {
-            Sites.StopProxy();
-            Browser browser;
-            try
-            {
-                browser = LogIn("alice", "alice123");
-            }
-            finally
-            {
-                Sites.StartProxy();
-            }
+            Browser browser = Sites.WithProxyStopped(() => LogIn("alice", "alice123"));
             Assert.EndsWith("/PSWSMFP/Error.aspx", browser.Url.AbsolutePath);
             Assert.Contains("The PSW Share Proxy Service is not started.", browser.Text);
 

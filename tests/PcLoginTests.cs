@@ -69,16 +69,7 @@ namespace PSWShare.Tests
         [Fact]
         public void WithTheProxyStoppedLoginShowsTheWebAccessFailure()
         {
-            Sites.StopProxy();
-            Browser browser;
-            try
-            {
-                browser = new Browser().Get(Login);
-            }
-            finally
-            {
-                Sites.StartProxy();
-            }
+            Browser browser = Sites.WithProxyStopped(() => new Browser().Get(Login));
             Assert.Equal("/Error.aspx", browser.Url.AbsolutePath);
             Assert.Contains("Proxy is down", browser.Text);
         }

@@ -31,7 +31,7 @@ namespace PSWShare.Tests
         public static string Soap(string method, string parameters)
         {
             string envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
-                + "<" + method + " xmlns=\"http://tempuri.org/\"><sessionHost>127.0.0.1</sessionHost><sessionUser>" + SecurityElementEscape(User) + "</sessionUser>"
+                + "<" + method + " xmlns=\"http://tempuri.org/\"><sessionHost>127.0.0.1</sessionHost><sessionUser>" + System.Security.SecurityElement.Escape(User) + "</sessionUser>"
                 + parameters + "</" + method + "></soap:Body></soap:Envelope>";
             using (WebClient client = new WebClient())
             {
@@ -50,12 +50,21 @@ namespace PSWShare.Tests
             return DralaTia.DralaTiaManager.GetFolderObjectFromXML(Soap("GetFolderStructure", ""), 7).GetFolderByName(name).FolderID;
         }
 
-        static string SecurityElementEscape(string text)
+        /// <summary>Runs the work with the proxy stand-in stopped, and starts it again afterwards.</summary>
+        public static T WithProxyStopped<T>(Func<T> work)
         {
-            return System.Security.SecurityElement.Escape(text);
+            StopProxy();
+            try
+            {
+                return work();
+            }
+            finally
+            {
+                StartProxy();
+            }
         }
 
-        public static void StopProxy()
+        static void StopProxy()
         {
             string pidFile = Path.Combine(Root, "run", "proxy.pid");
             Process proxy = Process.GetProcessById(int.Parse(File.ReadAllText(pidFile).Trim()));
@@ -64,7 +73,7 @@ namespace PSWShare.Tests
         }
 
         /// <summary>Starts the proxy stand-in again the way start.sh does, in its own session so that it outlives the test run.</summary>
-        public static void StartProxy()
+        static void StartProxy()
         {
             ProcessStartInfo start = new ProcessStartInfo("setsid", "sh -c 'exec mono \"$0\" \"$1\" >> \"$2\" 2>&1' "
                 + "\"" + Path.Combine(Root, "stubs/ProxyService/bin/Debug/net48/ProxyService.exe") + "\" \"" + Share + "\" \"" + Path.Combine(Root, "run/logs/proxy.log") + "\"");

@@ -114,21 +114,13 @@ namespace PSWShare.Tests
         public void WithTheProxyDownMethodsAnswerExceptionsAndElbeVelLogsThem()
         {
             string log = "/tmp/PSWShare/logs/PSWSWebService" + DateTime.Now.ToString("yyyyMMMdd_HH") + ".xml";
-            Sites.StopProxy();
-            try
-            {
-                int before = LoggedExceptions(log);
-                XmlDocument answer = new XmlDocument();
-                answer.LoadXml(Sites.Soap("GetFolderByIndex", "<folderIndex>1</folderIndex>"));
+            int before = LoggedExceptions(log);
+            XmlDocument answer = new XmlDocument();
+            answer.LoadXml(Sites.WithProxyStopped(() => Sites.Soap("GetFolderByIndex", "<folderIndex>1</folderIndex>")));
 
-                Assert.Equal("exceptions", answer.DocumentElement.Name);
-                Assert.Contains("Proxy is down", answer.OuterXml);
-                Assert.Equal(before + 1, LoggedExceptions(log));
-            }
-            finally
-            {
-                Sites.StartProxy();
-            }
+            Assert.Equal("exceptions", answer.DocumentElement.Name);
+            Assert.Contains("Proxy is down", answer.OuterXml);
+            Assert.Equal(before + 1, LoggedExceptions(log));
         }
 
         static int LoggedExceptions(string log)

@@ -112,19 +112,20 @@ namespace PSWShareProxyService
 
         XmlElement FolderElement(XmlDocument doc, DirectoryInfo dir, string user, int depth, bool withFiles)
         {
-            bool isRoot = FolderID(dir) == 1;
+            int folderID = FolderID(dir);
+            int parentID = folderID == 1 ? 0 : FolderID(dir.Parent);   // the root's parent is 0
             DirectoryInfo[] subs = SubFolders(dir);
             FileInfo[] pdfs = Pdfs(dir);
             bool canModify = (new UnixDirectoryInfo(dir.FullName).FileAccessPermissions & FileAccessPermissions.UserWrite) != 0;
 
             XmlElement folder = doc.CreateElement("folder");
             folder.SetAttribute("space", "");
-            folder.SetAttribute("folderID", FolderID(dir).ToString());
+            folder.SetAttribute("folderID", folderID.ToString());
             folder.SetAttribute("folderName", dir.Name);
             // the default folder is the share's first sub folder, the folder the MFP client opens first
-            bool isDefault = !isRoot && FolderID(dir.Parent) == 1 && SubFolders(dir.Parent)[0].FullName == dir.FullName;
+            bool isDefault = parentID == 1 && SubFolders(dir.Parent)[0].FullName == dir.FullName;
             folder.SetAttribute("defaultFolder", isDefault ? "True" : "False");
-            folder.SetAttribute("parentFolderID", isRoot ? "0" : FolderID(dir.Parent).ToString());
+            folder.SetAttribute("parentFolderID", parentID.ToString());
             folder.SetAttribute("shared", "False");
             folder.SetAttribute("totalFiles", pdfs.Length.ToString());
             folder.SetAttribute("path", dir.FullName);
@@ -148,7 +149,7 @@ namespace PSWShareProxyService
                     folder.AppendChild(FolderElement(doc, sub, user, depth - 1, withFiles));
             if (withFiles)
                 foreach (FileInfo pdf in pdfs)
-                    folder.AppendChild(FileElement(doc, pdf, FolderID(dir)));
+                    folder.AppendChild(FileElement(doc, pdf, folderID));
             return folder;
         }
 
