@@ -144,6 +144,39 @@ namespace PSWShare.Tests
             }
         }
 
+        // A browser asks for the site's icon, which is missing: after such a request Mono now and then lets a page
+        // go on past a catch that took the thread abort of its redirect or transfer.
+        static void AskForTheIcon()
+        {
+            new Browser().Get("http://localhost/favicon.ico");
+        }
+
+        [Fact]
+        public void VersionOkAnswersDetailsAloneEachTime()
+        {
+            Browser browser = MfpLoginTests.LogIn("alice", "alice123");
+            for (int i = 0; i < 10; i++)
+            {
+                browser.Click("VersionSelect");
+                AskForTheIcon();
+                browser.Click("OKSelect");
+                Assert.Contains("Catalogue 01", browser.Text);
+                Assert.DoesNotContain("version 2.0", browser.Text);
+            }
+        }
+
+        [Fact]
+        public void DetailsWithoutASessionRedirectsToTheErrorPageEachTime()
+        {
+            for (int i = 0; i < 10; i++)
+            {
+                AskForTheIcon();
+                Browser browser = new Browser().Get(Details);
+                Assert.EndsWith("/PSWSMFP/Error.aspx", browser.Url.AbsolutePath);
+                Assert.Contains("Your session has ended.", browser.Text);
+            }
+        }
+
         [Fact]
         public void ErrorPageShowsTheLastErrorAndCloseReturnsToLogin()
         {

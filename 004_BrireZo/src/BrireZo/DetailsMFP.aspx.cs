@@ -453,6 +453,7 @@ public class DetailsMFP : System.Web.UI.Page
                 Response.Redirect("~/Error.aspx?culture=" + CurrentCultureName);
             }
         }
+        catch (System.Threading.ThreadAbortException) { throw; }
         catch { }
     }
     #endregion
@@ -535,6 +536,7 @@ public class DetailsMFP : System.Web.UI.Page
             Server.Transfer("~/Error.aspx");
 
         }
+        catch (System.Threading.ThreadAbortException) { throw; }
         catch { ;}
     }
     #endregion
@@ -1785,6 +1787,7 @@ public class DetailsMFP : System.Web.UI.Page
         {
             Response.Redirect(strPrefereneceNavigationURL_);
         }
+        catch (System.Threading.ThreadAbortException) { throw; }
         catch (System.Exception)
         {
             ;
@@ -1799,6 +1802,7 @@ public class DetailsMFP : System.Web.UI.Page
         {
             Response.Redirect(strVersionNavigationURL_);
         }
+        catch (System.Threading.ThreadAbortException) { throw; }
         catch (System.Exception)
         {
             ;

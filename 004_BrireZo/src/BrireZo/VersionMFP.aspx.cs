@@ -73,6 +73,7 @@ namespace BrireZo
                     Response.Redirect("~/Error.aspx?culture=" + CurrentCultureName);
                     }
             }
+            catch (System.Threading.ThreadAbortException) { throw; }
             catch
             {
             }
@@ -100,6 +101,7 @@ namespace BrireZo
             {
                 Server.Transfer("~/Error.aspx");
             }
+            catch (System.Threading.ThreadAbortException) { throw; }
             catch { }
         }
 
@@ -109,6 +111,7 @@ namespace BrireZo
             {
                 Server.Transfer(strBackNavigationURL_, false);
             }
+            catch (System.Threading.ThreadAbortException) { throw; }
             catch (Exception) { }
         }
 
@@ -118,6 +121,7 @@ namespace BrireZo
             {
                 Server.Transfer(strPreferenceNavigationURL_, false);
             }
+            catch (System.Threading.ThreadAbortException) { throw; }
             catch (Exception) { }
         }
 

@@ -367,6 +367,7 @@ namespace DorlaRix
                     String textToWrite = "<script language='javascript'>window.parent.close();</script>";
                     Response.Write(textToWrite);
                 }
+            } catch (System.Threading.ThreadAbortException) { throw;
             } catch (Exception) { }
         }
 

@@ -159,6 +159,7 @@ namespace DorlaRix
                 Session.Abandon();
                 Response.Redirect("~/LoginMFP.aspx?culture=" + CurrentCultureName);
             }
+            catch (System.Threading.ThreadAbortException) { throw; }
             catch (Exception exception)
             {
             }

@@ -257,6 +257,7 @@ namespace DorlaRix
                     Response.Write(scriptStr);
                 }
             }
+            catch (System.Threading.ThreadAbortException) { throw; }
             catch
             {
             }

@@ -106,6 +106,7 @@ namespace DorlaRix
 					}
 				}
 			}
+			catch (System.Threading.ThreadAbortException) { throw; }
 			catch
 			{
 			}

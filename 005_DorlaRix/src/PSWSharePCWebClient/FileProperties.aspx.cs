@@ -565,6 +565,7 @@ namespace PSWSharePCWebClient
                 // Display the error page
                 Response.Redirect("~/Error.aspx?culture=" + CurrentCultureName);
             }
+            catch (System.Threading.ThreadAbortException) { throw; }
             catch
             {
                 // do nothing                

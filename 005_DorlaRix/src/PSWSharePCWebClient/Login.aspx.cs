@@ -547,6 +547,7 @@ namespace PSWSharePCWebClient
 
 						Response.Redirect("~/Details.aspx?culture=" + CurrentCultureName, true);
 					}
+					catch (System.Threading.ThreadAbortException) { throw; }
 					catch
 					{}
 				}
