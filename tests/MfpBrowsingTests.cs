@@ -24,6 +24,7 @@ namespace PSWShare.Tests
         public void DetailsViewListsFolderFilesWithTheProfileColumnsAndSortsThem()
         {
             Browser browser = MfpLoginTests.LogIn("alice", "alice123");
+            Assert.Equal("frmMain", browser.ElementAttribute("frmMain", "name"));   // its scripts use document.frmMain
             Assert.Contains("Catalogue 01", browser.Text);
             Assert.Contains(">Size<", browser.Page);
             Assert.DoesNotContain(">Pages<", browser.Page);   // the fifth visible column waits behind the right arrow

@@ -20,6 +20,7 @@ namespace PSWShare.Tests
         public void LanguageChoiceRelabelsTheLoginPage()
         {
             Browser browser = new Browser().Get(Login);
+            Assert.Equal("text/html; charset=utf-8", browser.ContentType);
             Assert.Contains("ユーザーID", browser.Text);
 
             browser.Post("__EVENTTARGET", "LanguageDL", "LanguageDL", "en-US");
