@@ -62,7 +62,8 @@ namespace PSWShare.Tests
             Assert.Equal("11 - 12 / 12", Range(browser));
             browser.Post("Navigator$GoPageTemp", "1", "Navigator$GoPageImgBtn", "Go");
             Assert.Equal("1 - 10 / 12", Range(browser));
-            browser.Post("Navigator$CountTwentyFiveImgBtn", "25");
+            browser.Post("Navigator$PageNextImgBtn", ">");
+            browser.Post("Navigator$CountTwentyFiveImgBtn", "25");   // from a later page back to the first
             Assert.Equal("1 - 12 / 12", Range(browser));
             Assert.Equal(12, Names(browser).Length);
         }
@@ -119,12 +120,21 @@ namespace PSWShare.Tests
         public void CreatingASubFolderAddsItToTheChoiceAndTheShare()
         {
             string name = "Folder " + Guid.NewGuid().ToString("N").Substring(0, 6);
-            Browser browser = ChooseFolder(PcLoginTests.LogIn("alice", "alice123"), "Office");
+            string readOnly = Path.Combine(Sites.Share, "Office", "Read Only");
+            Sites.WithReadOnlyFolder(readOnly, () =>
+            {
+                Browser browser = ChooseFolder(PcLoginTests.LogIn("alice", "alice123"), "Office");
 
-            browser.Post("NewFolderTB", name, "CreateFolderBtn", "Create");
+                browser.Post("NewFolderTB", name, "CreateFolderBtn", "Create");
 
-            Assert.Contains(">&#160;&#160;&#160;&#160;&#160;&#160;&#160;&#160;" + name + "</option>", browser.Page);   // under Office
-            Assert.True(Directory.Exists(Path.Combine(Sites.Share, "Office", name)));
+                Assert.Contains(">&#160;&#160;&#160;&#160;&#160;&#160;&#160;&#160;" + name + "</option>", browser.Page);   // under Office
+                Assert.True(Directory.Exists(Path.Combine(Sites.Share, "Office", name)));
+
+                ChooseFolder(browser, "Read Only").Post("NewFolderTB", name, "CreateFolderBtn", "Create");
+                Assert.Equal("/Error.aspx", browser.Url.AbsolutePath);
+                Assert.Contains("Failed to create the sub folder", browser.Text);
+                Assert.False(Directory.Exists(Path.Combine(readOnly, name)));
+            });
         }
 
         [Fact]

@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Text.RegularExpressions;
@@ -60,8 +59,7 @@ namespace PSWShare.Tests
             string folder = Path.Combine(Sites.Share, "Office", "Read Only");
             Directory.CreateDirectory(folder);
             File.Copy(Path.Combine(Sites.Share, "Office", "Welcome.pdf"), Path.Combine(folder, "Welcome.pdf"), true);
-            Process.Start("chmod", "555 \"" + folder + "\"").WaitForExit();
-            try
+            Sites.WithReadOnlyFolder(folder, () =>
             {
                 string properties, opener;
                 Browser browser = Details("Read Only", out properties, out opener).Get(opener);
@@ -69,12 +67,7 @@ namespace PSWShare.Tests
 
                 Assert.Equal("/Error.aspx", browser.Url.AbsolutePath);
                 Assert.Contains("You have no permission to open this file.", browser.Text);
-            }
-            finally
-            {
-                Process.Start("chmod", "755 \"" + folder + "\"").WaitForExit();
-                Directory.Delete(folder, true);
-            }
+            });
         }
     }
 }

@@ -64,6 +64,22 @@ namespace PSWShare.Tests
             }
         }
 
+        /// <summary>Runs the work with the folder (made if missing) without write permission, then deletes it.</summary>
+        public static void WithReadOnlyFolder(string folder, Action work)
+        {
+            Directory.CreateDirectory(folder);
+            Process.Start("chmod", "555 \"" + folder + "\"").WaitForExit();
+            try
+            {
+                work();
+            }
+            finally
+            {
+                Process.Start("chmod", "755 \"" + folder + "\"").WaitForExit();
+                Directory.Delete(folder, true);
+            }
+        }
+
         static void StopProxy()
         {
             string pidFile = Path.Combine(Root, "run", "proxy.pid");

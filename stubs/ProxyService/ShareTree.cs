@@ -47,6 +47,8 @@ namespace PSWShareProxyService
             DirectoryInfo parent = Find(parentID);
             if (name.Trim().Length == 0 || name.IndexOfAny(new char[] { '/', '\\' }) >= 0 || name.EndsWith(ThumbNailFolderSuffix) || name.StartsWith("."))
                 throw new PSWSFatalException("Invalid folder name " + name);
+            if (!CanModify(parent))
+                throw new PSWSFatalException("No permission to create a folder in " + parent.Name);
             DirectoryInfo created = parent.CreateSubdirectory(name);
             XmlDocument doc = new XmlDocument();
             XmlElement folder = (XmlElement)doc.AppendChild(FolderElement(doc, parent, user, 0, false));
@@ -105,6 +107,12 @@ namespace PSWShareProxyService
             return pdfs;
         }
 
+        /// <summary>A folder whose owner may not write to it is one the user may not modify.</summary>
+        static bool CanModify(DirectoryInfo dir)
+        {
+            return (new UnixDirectoryInfo(dir.FullName).FileAccessPermissions & FileAccessPermissions.UserWrite) != 0;
+        }
+
         static string Date(DateTime value)
         {
             return value.ToString("yyyy-MM-ddTHH:mm:ss");
@@ -116,7 +124,7 @@ namespace PSWShareProxyService
             int parentID = folderID == 1 ? 0 : FolderID(dir.Parent);   // the root's parent is 0
             DirectoryInfo[] subs = SubFolders(dir);
             FileInfo[] pdfs = Pdfs(dir);
-            bool canModify = (new UnixDirectoryInfo(dir.FullName).FileAccessPermissions & FileAccessPermissions.UserWrite) != 0;
+            bool canModify = CanModify(dir);
 
             XmlElement folder = doc.CreateElement("folder");
             folder.SetAttribute("space", "");

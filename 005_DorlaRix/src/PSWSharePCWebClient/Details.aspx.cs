@@ -183,6 +183,7 @@ namespace PSWSharePCWebClient
         protected void Navigator_ItemsPerPageChangedEvent(object sender, ItemsPerPageChangedEventArgs e)
         {
             ThumbNailView.PageSize = e.CurrentItemsPerPage;
+            Navigator.SeekToPage(1);
             ThumbNailView.CurrentPageIndex = Navigator.CurrentPage - 1;
         }
 
