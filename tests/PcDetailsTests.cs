@@ -22,7 +22,7 @@ namespace PSWShare.Tests
             return Regex.Match(browser.Page, "id=\"Navigator_CurrentRangeLbl\">([^<]*)<").Groups[1].Value;
         }
 
-        static Browser ChooseFolder(Browser browser, string name)
+        public static Browser ChooseFolder(Browser browser, string name)
         {
             string id = Regex.Match(browser.Page, "<option (?:selected=\"selected\" )?value=\"(\\d+)\">[^<]*" + name + "<").Groups[1].Value;
             return browser.Post("__EVENTTARGET", "FolderDL", "FolderDL", id);

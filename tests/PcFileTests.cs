@@ -11,9 +11,7 @@ namespace PSWShare.Tests
         // the PC client's Details page showing the given folder, and the URL a thumbnail's link opens in its popup
         static Browser Details(string folder, out string propertiesUrl, out string openerUrl)
         {
-            Browser browser = PcLoginTests.LogIn("alice", "alice123");
-            string id = Regex.Match(browser.Page, "<option (?:selected=\"selected\" )?value=\"(\\d+)\">[^<]*" + folder + "<").Groups[1].Value;
-            browser.Post("__EVENTTARGET", "FolderDL", "FolderDL", id);
+            Browser browser = PcDetailsTests.ChooseFolder(PcLoginTests.LogIn("alice", "alice123"), folder);
             propertiesUrl = WebUtility.HtmlDecode(Regex.Match(browser.Page, "LThumb11_FilePropertiesLinkBtn\"[^>]*onclick=\"OpenFileProp\\(&#39;(.*?)&#39;").Groups[1].Value);
             openerUrl = WebUtility.HtmlDecode(Regex.Match(browser.Page, "LThumb11_PDFOpener\"[^>]*onclick=\"OpenPDFFile\\(&#39;(.*?)&#39;").Groups[1].Value);
             return browser;
