@@ -191,6 +191,23 @@ namespace PSWShare.Tests
         }
 
         [Fact]
+        public void FolderLinksShowTheFolderNameAsText()
+        {
+            string folder = Path.Combine(Sites.Share, "R&D");
+            Directory.CreateDirectory(folder);
+            try
+            {
+                Browser browser = MfpLoginTests.LogIn("alice", "alice123");
+                browser.Get(Details + "?FID=" + Sites.FolderID("R&D"));
+                Assert.Contains(">R&amp;D</a>", browser.Page);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void WebFormsOpenAndWebForm3StreamsItsPdf()
         {
             foreach (string page in new[] { "WebForm1", "WebForm2", "WebForm4" })

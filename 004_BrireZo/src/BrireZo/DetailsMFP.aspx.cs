@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Collections;
 using System.IO;
+using System.Security.Principal;
 using System.Web;
 using System.Web.Security;
 using System.Web.SessionState;
@@ -395,11 +396,17 @@ public class DetailsMFP : System.Web.UI.Page
         }//end if              
 
         DataTable dtColSt = new DataTable();
-        bool isiMPERSONATE = authenticator.Impersonate(Session["domainName"].ToString(), Session["userNametemp"].ToString(), Session["password"].ToString());
+        bool isiMPERSONATE = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
         if (isiMPERSONATE == true)
         {
-            dtColSt = UserProfile.GetUserColumnPreferences();
-            authenticator.Undo();
+            try
+            {
+                dtColSt = UserProfile.GetUserColumnPreferences();
+            }
+            finally
+            {
+                authenticator.Undo();
+            }
         }
         int cntActiveColumn = 0;
         for (int i = 0; i < dtColSt.Rows.Count; i++)
@@ -447,6 +454,8 @@ public class DetailsMFP : System.Web.UI.Page
                  (Session["_BrowserType"] == null)
                  ||
                  (Session["_BrowserType"].ToString() == "")
+                 ||
+                 (Session["_PSWSUserProfile"] == null)
                )
             {
                 Session["Error_code"] = "RES_STR_MSG_SESSION_END";
@@ -571,7 +580,7 @@ public class DetailsMFP : System.Web.UI.Page
                     + "<a href=detailsMFP.aspx?FID="
                     + folderids[i]
                     + ">"
-                    + ftv.getFolderName(dtfolderInfo, Convert.ToInt32(folderids[i]))
+                    + Server.HtmlEncode(ftv.getFolderName(dtfolderInfo, Convert.ToInt32(folderids[i])))
                     + "</a>";
 
 
@@ -616,12 +625,18 @@ public class DetailsMFP : System.Web.UI.Page
         int intEndVALOfDisplay = 0;
         if (Session["sessdtFileInfo"] == null)
         {
-            bool isiMPERSONATE = authenticator.Impersonate(Session["domainName"].ToString(), Session["userNametemp"].ToString(), Session["password"].ToString());
+            bool isiMPERSONATE = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
             if (isiMPERSONATE == true)
             {
-                dtFileINfo = PSWShareRequestBroker.GetAllThumbnail(SessionHost, SessionUser, folderID);
-                Session["sessdtFileInfo"] = dtFileINfo;
-                authenticator.Undo();
+                try
+                {
+                    dtFileINfo = PSWShareRequestBroker.GetAllThumbnail(SessionHost, SessionUser, folderID);
+                    Session["sessdtFileInfo"] = dtFileINfo;
+                }
+                finally
+                {
+                    authenticator.Undo();
+                }
             }
         }
         else
@@ -676,11 +691,17 @@ public class DetailsMFP : System.Web.UI.Page
                 intEndVALOfDisplay = dtFileINfo.Rows.Count;
             }
 
-            bool isiMPERSONATE = authenticator.Impersonate(Session["domainName"].ToString(), Session["userNametemp"].ToString(), Session["password"].ToString());
+            bool isiMPERSONATE = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
             if (isiMPERSONATE == true)
             {
-                buildThumbnailImage(intStartVal, intEndVal, dtFileINfo);
-                authenticator.Undo();
+                try
+                {
+                    buildThumbnailImage(intStartVal, intEndVal, dtFileINfo);
+                }
+                finally
+                {
+                    authenticator.Undo();
+                }
             }
             lblTotalPage.Text = "  " + intStartVALOfDisplay.ToString() + "-" + intEndVALOfDisplay.ToString() + "/" + dtFileINfo.Rows.Count;
         }
@@ -725,16 +746,22 @@ public class DetailsMFP : System.Web.UI.Page
                     System.Xml.XmlTextReader Reader = new System.Xml.XmlTextReader(TempPath);
                     Reader.XmlResolver = null;
                     int PageIndex = 0;
-                    while (Reader.Read())
+                    try
                     {
-                        if (Reader.Name == "Page")
+                        while (Reader.Read())
                         {
-                            //PATH of the image
-                            path = path + "|temp/" + sessObj.SessionID + "/" + dtfileinfo.Rows[intCount]["ImageName"] + "/" + Reader.GetAttribute(2);
-                            PageIndex++;
+                            if (Reader.Name == "Page")
+                            {
+                                //PATH of the image
+                                path = path + "|temp/" + sessObj.SessionID + "/" + dtfileinfo.Rows[intCount]["ImageName"] + "/" + Reader.GetAttribute(2);
+                                PageIndex++;
+                            }
                         }
                     }
-                    Reader.Close();
+                    finally
+                    {
+                        Reader.Close();
+                    }
 
                     string hidControlName = dtfileinfo.Rows[intCount]["hidControlName"].ToString();
                     strjavascript = strjavascript + " document.frmMain.hid" + hidControlName + ".value='" + path + "'; \n";
@@ -779,11 +806,17 @@ public class DetailsMFP : System.Web.UI.Page
 
 
             DataTable dtFIleInfo = new DataTable();
-            bool isiMPERSONATE = authenticator.Impersonate(Session["domainName"].ToString(), Session["userNametemp"].ToString(), Session["password"].ToString());
+            bool isiMPERSONATE = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
             if (isiMPERSONATE == true)
             {
-                dtFIleInfo = PSWShareRequestBroker.GetFiles(SessionHost, SessionUser, folderID, fileSortColumnName_, SortType_);
-                authenticator.Undo();
+                try
+                {
+                    dtFIleInfo = PSWShareRequestBroker.GetFiles(SessionHost, SessionUser, folderID, fileSortColumnName_, SortType_);
+                }
+                finally
+                {
+                    authenticator.Undo();
+                }
             }
             if (dtFIleInfo.Rows.Count > 0)
             {
@@ -806,7 +839,7 @@ public class DetailsMFP : System.Web.UI.Page
                 CurrentRangeLbl.Text = "  " + startRange.ToString() + "-" + endRange.ToString() + "/" + dtFIleInfo.Rows.Count;
 
                 // update the total pages
-                double totalPages = 0;
+                double totalPages = Math.Ceiling((double)dtFIleInfo.Rows.Count / FilesDataGrid.PageSize);
                 hidDetailTotalPages.Value = totalPages.ToString();
 
                 // associate the datagrid with the files table
@@ -1031,16 +1064,22 @@ public class DetailsMFP : System.Web.UI.Page
         hidPreviosColSts.Value = "OFF";
         ServiceController sc = new ServiceController();
         sc.ServiceName = "PSW Share Proxy Service";
-        bool isiMPERSONATE = authenticator.Impersonate(Session["domainName"].ToString(), Session["userNametemp"].ToString(), Session["password"].ToString());
+        bool isiMPERSONATE = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
         if (isiMPERSONATE == true)
         {
-            if (ServiceControllerStatus.Running != sc.Status)
+            try
             {
-                Session["Error_code"] = "RES_STR_MSG_SERVICE_NOT_STARTED";
-                Response.Redirect("~/Error.aspx?culture=" + CurrentCultureName, false);
-                return;
+                if (ServiceControllerStatus.Running != sc.Status)
+                {
+                    Session["Error_code"] = "RES_STR_MSG_SERVICE_NOT_STARTED";
+                    Response.Redirect("~/Error.aspx?culture=" + CurrentCultureName, false);
+                    return;
+                }
             }
-            authenticator.Undo();
+            finally
+            {
+                authenticator.Undo();
+            }
         }
         try
         {
@@ -1056,11 +1095,17 @@ public class DetailsMFP : System.Web.UI.Page
             DataSet dsFolders = new DataSet();
             DataTable dtFolders = new DataTable();
 
-            isiMPERSONATE = authenticator.Impersonate(Session["domainName"].ToString(), Session["userNametemp"].ToString(), Session["password"].ToString());
+            isiMPERSONATE = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
             if (isiMPERSONATE == true)
             {
-                dtFolders = PSWShareRequestBroker.GetAllFoldersDetails(SessionHost, SessionUser);
-                authenticator.Undo();
+                try
+                {
+                    dtFolders = PSWShareRequestBroker.GetAllFoldersDetails(SessionHost, SessionUser);
+                }
+                finally
+                {
+                    authenticator.Undo();
+                }
             }
             if (Request.QueryString["FID"] == "")
             {
@@ -1394,14 +1439,20 @@ public class DetailsMFP : System.Web.UI.Page
 
             try
             {
-                bool isiMPERSONATE = authenticator.Impersonate(Session["domainName"].ToString(), Session["userNametemp"].ToString(), Session["password"].ToString());
+                bool isiMPERSONATE = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
                 if (isiMPERSONATE == true)
                 {
-                    if (Directory.Exists(PATH) == true)
+                    try
                     {
-                        Directory.Delete(PATH, true);
+                        if (Directory.Exists(PATH) == true)
+                        {
+                            Directory.Delete(PATH, true);
+                        }
                     }
-                    authenticator.Undo();
+                    finally
+                    {
+                        authenticator.Undo();
+                    }
                 }
             }
             catch (Exception)
@@ -1655,11 +1706,17 @@ public class DetailsMFP : System.Web.UI.Page
     {
         try
         {
-            bool isiMPERSONATE = authenticator.Impersonate(Session["domainName"].ToString(), Session["userNametemp"].ToString(), Session["password"].ToString());
+            bool isiMPERSONATE = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
             if (isiMPERSONATE == true)
             {
-                Session["sessdtFileInfo"] = PSWShareRequestBroker.GetAllThumbnail(SessionHost, SessionUser, folderID);
-                authenticator.Undo();
+                try
+                {
+                    Session["sessdtFileInfo"] = PSWShareRequestBroker.GetAllThumbnail(SessionHost, SessionUser, folderID);
+                }
+                finally
+                {
+                    authenticator.Undo();
+                }
             }
 
             if ((bool)Session["ThumnailPanelStatus"])

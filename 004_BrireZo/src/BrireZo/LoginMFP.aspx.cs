@@ -4,6 +4,7 @@ using System.Configuration;
 using System.Drawing;
 using System.IO;
 using System.Threading;
+using System.Security.Principal;
 using System.Web;
 using System.Web.SessionState;
 using System.Web.UI;
@@ -430,8 +431,11 @@ namespace BrireZo
                         catch (System.Threading.ThreadAbortException)
                         {
                         }
+                        finally
+                        {
+                            objAutherntic.Undo();
+                        }
 
-                        objAutherntic.Undo();
                         string targeturlsession = System.Guid.NewGuid().ToString();
                         targeturlsession = targeturlsession.Replace("{", "");
                         targeturlsession = targeturlsession.Replace("-", "");
@@ -492,7 +496,6 @@ namespace BrireZo
                     }
                     Session["domainName"] = domainName;
                     Session["userNametemp"] = userNametemp;
-                    Session["password"] = strPassword;
                     //user pref
 
                     Session["NoOf_Thumbnail_PerPage"] = 1;
@@ -501,15 +504,20 @@ namespace BrireZo
                     Application["TempDataPath"] = Server.MapPath("~/temp");
 
                     // Set the user's profile in the Session Object
-                    if (objAutherntic.Impersonate(Session["domainName"].ToString(), Session["userNametemp"].ToString(), Session["password"].ToString()))
+                    if (objAutherntic.Impersonate((WindowsIdentity)Session["_Authenticator"]))
                     {
-                        objUserProfile = new DorlaRix.PSWSUserProfile(strUserID, connectingString);
-                        Session["_PSWSUserProfile"] = objUserProfile;
+                        try
+                        {
+                            objUserProfile = new DorlaRix.PSWSUserProfile(strUserID, connectingString);
+                            Session["_PSWSUserProfile"] = objUserProfile;
 
-                        Directory.CreateDirectory(Server.MapPath("temp" + "\\" + currentSession.SessionID));
-                        Application["TempDataPath"] = Server.MapPath("") + "\\temp";
-
-                        objAutherntic.Undo();
+                            Directory.CreateDirectory(Server.MapPath("temp" + "\\" + currentSession.SessionID));
+                            Application["TempDataPath"] = Server.MapPath("") + "\\temp";
+                        }
+                        finally
+                        {
+                            objAutherntic.Undo();
+                        }
                     }
                     if (objUserProfile.MFPView == 1)
                     {

@@ -1,4 +1,5 @@
 using System;
+using System.Security.Principal;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -162,14 +163,20 @@ namespace BrireZo
             try
             {
                 //Impersonate the logged on user
-                if (authenticator.Impersonate(Session["domainName"].ToString(), Session["userNametemp"].ToString(), Session["password"].ToString()))
+                if (authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]))
                 {                                    
-                    //Delete folder
-                    if (Directory.Exists(tempFilePath))
+                    try
                     {
-                        Directory.Delete(tempFilePath, true);
-                    }                                       
-                    authenticator.Undo();
+                        //Delete folder
+                        if (Directory.Exists(tempFilePath))
+                        {
+                            Directory.Delete(tempFilePath, true);
+                        }                                       
+                    }
+                    finally
+                    {
+                        authenticator.Undo();
+                    }
                 }
             }
             catch (Exception)

@@ -216,7 +216,7 @@ namespace DorlaRix
                     if (!(displayErrorMessage.EndsWith(".")))
                         displayErrorMessage += ".";
 
-                    ErrorMsgLbl.Text = displayErrorMessage;
+                    ErrorMsgLbl.Text = Server.HtmlEncode(displayErrorMessage);
                 }
             } catch (Exception) { }
         }

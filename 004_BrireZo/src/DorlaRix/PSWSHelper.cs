@@ -171,6 +171,21 @@ namespace DorlaRix
             return true;
         }
 
+        // Impersonates the identity kept from the user's logon, so that no password need be kept
+        public bool Impersonate(WindowsIdentity windowsIdentity)
+        {
+            try
+            {
+                impersonatedUser_ = windowsIdentity.Impersonate();
+                windowsIdentity_ = windowsIdentity;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+            return true;
+        }
+
         public bool Impersonate()
         {
             bool retValue = false;

@@ -160,9 +160,11 @@ namespace DorlaRix
                     HttpContext.Current.Response.Write(strScript);        
                     // script to take the window to login page if it loses session.
                     HttpContext.Current.Response.Write(strload);
-
+                    // the operation is not allowed: the page ends with these scripts
+                    HttpContext.Current.Response.End();
                 }
             }
+            catch (System.Threading.ThreadAbortException) { throw; }
             catch
             {
                 // Ignore exception as control might just be out of the main parentFrame
@@ -913,7 +915,7 @@ namespace DorlaRix
 
                                 //Get the FileID attribute of the XML file.
                                 strFileId = xtr.GetAttribute(1);
-                                strParentFileID = xtr.GetAttribute("fileID");
+                                strParentFileID = xtr.GetAttribute("parentFolderID");
                                 
                                 //Setting the folder path for the source even if locked.
                                 strSourceFile = xtr.GetAttribute("parentFolderUNCPath");

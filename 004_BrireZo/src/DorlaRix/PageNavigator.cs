@@ -130,8 +130,8 @@ namespace DorlaRix
         {
             try
             {
-                String result = this.ViewState[VSK_INITIALIZED].ToString();
-                initialized_ = Boolean.Parse(result);
+                String result = Convert.ToString(this.ViewState[VSK_INITIALIZED]);
+                initialized_ = (result != String.Empty) && Boolean.Parse(result);
 
                 // Set the culture for calling resource assistant in the server control
                 ResourceAssistant.SetCulture(CurrentCultureName);
@@ -299,7 +299,7 @@ namespace DorlaRix
                 this.ViewState[VSK_ITEMS_PER_PAGE] = currentItemsPerPage_.ToString();
 
                 UpdateItemsCount();
-                NavigateToPage(0, false);
+                NavigateToPage(1, false);
                 if (raiseEvent)
                 {
                     ItemsPerPageChangedEventArgs eventArg =
