@@ -1,5 +1,10 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Xml;
 using DralaTia;
 using Xunit;
@@ -111,6 +116,43 @@ namespace PSWShare.Tests
         }
 
         [Fact]
+        public void AReplyIsReadWholeWhenItsEndMarkerAndACharacterAreSplitBetweenReads()
+        {
+            const string reply = "<folder folderName=\"Café\" />";
+            byte[] bytes = Encoding.Unicode.GetBytes(reply + "$#EOM#$");
+            string answer = Sites.WithProxyStopped(() =>
+            {
+                TcpListener proxy = new TcpListener(IPAddress.Loopback, 1503);
+                proxy.Start();
+                Task.Run(() =>
+                {
+                    using (TcpClient client = proxy.AcceptTcpClient())
+                    {
+                        NetworkStream stream = client.GetStream();
+                        string job = string.Empty;
+                        byte[] buffer = new byte[4096];
+                        while (!job.Contains("^$]"))
+                            job += Encoding.Unicode.GetString(buffer, 0, stream.Read(buffer, 0, buffer.Length));
+                        int first = bytes.Length - 5;   // odd: the second read begins inside the "M" of "$#EOM#$"
+                        stream.Write(bytes, 0, first);
+                        Thread.Sleep(500);
+                        stream.Write(bytes, first, bytes.Length - first);
+                        Thread.Sleep(3000);   // a reader that missed the end waits for the close
+                    }
+                });
+                try
+                {
+                    return Sites.Soap("GetFolderByIndex", "<folderIndex>1</folderIndex>");
+                }
+                finally
+                {
+                    proxy.Stop();
+                }
+            });
+            Assert.Equal(reply, answer);
+        }
+
+        [Fact]
         public void WithTheProxyDownMethodsAnswerExceptionsAndElbeVelLogsThem()
         {
             string log = "/tmp/PSWShare/logs/PSWSWebService" + DateTime.Now.ToString("yyyyMMMdd_HH") + ".xml";
@@ -120,6 +162,7 @@ namespace PSWShare.Tests
 
             Assert.Equal("exceptions", answer.DocumentElement.Name);
             Assert.Contains("Proxy is down", answer.OuterXml);
+            Assert.Empty(answer.GetElementsByTagName("StackTrace"));   // the log keeps them, the client gets none
             Assert.Equal(before + 1, LoggedExceptions(log));
         }
 

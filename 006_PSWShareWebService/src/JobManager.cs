@@ -513,6 +513,9 @@ namespace PSWShareWebService
                 byte[] inBuffer = new byte[MAX_IN_BUFFER_LENGTH];
                 bool bEnd = true;
                 int nTotalLength = 0;
+                // a character split between two reads is kept by the decoder until its second byte comes
+                Decoder objDecoder = Encoding.Unicode.GetDecoder();
+                char[] inChars = new char[MAX_IN_BUFFER_LENGTH];
 
                 while (bEnd)
                 {
@@ -537,7 +540,12 @@ namespace PSWShareWebService
 
                     nTotalLength += nLength;
 
-                    string strTemp = Encoding.Unicode.GetString(inBuffer, 0, nLength);
+                    string strTemp = new string(inChars, 0, objDecoder.GetChars(inBuffer, 0, nLength, inChars, 0));
+
+                    // the end of message may have begun in the previous read
+                    int nCarry = Math.Min(strOutBuffer.Length, PSWS_END_OF_MESSAGE.Length - 1);
+                    strTemp = strOutBuffer.Substring(strOutBuffer.Length - nCarry) + strTemp;
+                    strOutBuffer = strOutBuffer.Substring(0, strOutBuffer.Length - nCarry);
 
                     if (strTemp.Contains(PSWS_END_OF_MESSAGE))
                     {
@@ -577,10 +585,7 @@ namespace PSWShareWebService
 
                 if (objTcpClient != null)
                 {
-                    if (objTcpClient.Connected)
-                    {
-                        objTcpClient.Close();
-                    }
+                    objTcpClient.Close();
                 }
 
                 objTcpClient = null;
@@ -777,6 +782,10 @@ namespace PSWShareWebService
 
                 foreach (string param in parameters)
                 {
+                    // the proxy would read such a parameter as other parameters than those meant
+                    if (param.Contains(PSWS_JOB_PARAM_DELIMITER) || param.Contains(PSWS_JOB_PARAM_END_TOKEN))
+                        throw new ArgumentException("Invalid job parameter " + param);
+
                     strParamToken = strParamToken + PSWS_JOB_PARAM_DELIMITER + param;
                 }
 

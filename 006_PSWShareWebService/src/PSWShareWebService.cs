@@ -384,6 +384,12 @@ namespace PSWShareWebService
                         new PSWSFatalException("Job Failure", ex);
 
                 XmlDocument xmlDoc1 = ExceptionManager.SerializeToXml(objFatalException, null);
+
+                // the client reads the exceptions' types and messages: their stack traces stay in the published log
+                XmlNodeList stackTraces = xmlDoc1.SelectNodes("//StackTrace");
+                for (int i = stackTraces.Count - 1; i >= 0; i--)
+                    stackTraces[i].ParentNode.RemoveChild(stackTraces[i]);
+
                 strErrorMessage = "<exceptions>" + xmlDoc1.InnerXml + "</exceptions>";
             }
             catch
