@@ -50,6 +50,20 @@ namespace PSWShare.Tests
         [Fact]
         public void PageNavigatorMovesThroughTheFolder()
         {
+            string empty = Path.Combine(Sites.Share, "Zero");
+            Directory.CreateDirectory(empty);
+            try
+            {
+                PageThroughTheFolder();
+            }
+            finally
+            {
+                Directory.Delete(empty);
+            }
+        }
+
+        static void PageThroughTheFolder()
+        {
             Browser browser = PcLoginTests.LogIn("alice", "alice123");
             Assert.Equal("1 - 10 / 12", Range(browser));
 
@@ -66,6 +80,11 @@ namespace PSWShare.Tests
             browser.Post("Navigator$CountTwentyFiveImgBtn", "25");   // from a later page back to the first
             Assert.Equal("1 - 12 / 12", Range(browser));
             Assert.Equal(12, Names(browser).Length);
+
+            browser.Post("Navigator$CountTenImgBtn", "10").Post("Navigator$PageNextImgBtn", ">");
+            ChooseFolder(browser, "Zero").Post("__EVENTTARGET", "SizeRBL$1", "SizeRBL", "Medium");   // an empty folder, then any postback
+            Assert.Equal("0 / 0", Range(browser));
+            Assert.Equal("0", browser.ElementAttribute("Navigator_GoPageTB", "value"));
         }
 
         [Fact]

@@ -115,7 +115,7 @@ namespace DorlaRix
 			{
 				Response.Cache.SetCacheability(System.Web.HttpCacheability.NoCache);
 				Response.Cache.SetExpires(System.DateTime.Now.AddDays(-1));
-				Response.CacheControl = "public";
+				Response.CacheControl = "no-cache";
 			}
 			catch(Exception ex)
 			{

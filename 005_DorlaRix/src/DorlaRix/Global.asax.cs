@@ -39,8 +39,8 @@ namespace DorlaRix
 				{
 					bool isBackButtonPressed = false;
 
-					if (exception.GetType() == typeof(PSWSFatalException) &&
-						exception.Message == "Back Button Pressed!")
+					if (exception.GetBaseException().GetType() == typeof(PSWSFatalException) &&
+						exception.GetBaseException().Message == "Back Button Pressed!")
 					{
 						isBackButtonPressed = true;
 					}

@@ -885,10 +885,11 @@ namespace DorlaRix
 
 			try
 			{
+				currentPage_ = CurrentPageIndex + 1;	//..the page shown, kept in the view state
 				if (currentPage_ < TotalPages) currentPage_ += 1;
 				else return;
 
-				SeekToPage(currentPage_);
+				CurrentPageIndex = currentPage_ - 1;	//..keeps it and seeks to it
 			}
 			catch (Exception exc)
 			{
@@ -902,10 +903,11 @@ namespace DorlaRix
 		{
 			try
 			{
+				currentPage_ = CurrentPageIndex + 1;	//..the page shown, kept in the view state
 				if (currentPage_ > 1) currentPage_ -= 1;
 				else return;
 
-				SeekToPage(currentPage_);
+				CurrentPageIndex = currentPage_ - 1;	//..keeps it and seeks to it
 			}
 			catch (Exception exc)
 			{
@@ -1385,7 +1387,7 @@ namespace DorlaRix
 				if (thumbNailPDFCollection_ != null && thumbNailPDFCollection_.Count > 0)
 				{
 					int totalPOs	= thumbNailPDFCollection_.Count;
-					int itemsPerPage = (int)itemsPerPage_;
+					int itemsPerPage = (int)this.PageSize;
 
 
 					int totalPages = totalPOs / itemsPerPage;

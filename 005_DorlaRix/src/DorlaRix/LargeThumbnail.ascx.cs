@@ -222,7 +222,7 @@ namespace DorlaRix
                                 fileNameString += "...";
                         }
                     }
-                    catch { } // failed to split filename
+                    catch { fileNameString = PDFThumbNails_.PDFFileName; } // failed to split filename: shown whole
                     finally
                     {
                         if (graph != null)
@@ -282,6 +282,7 @@ namespace DorlaRix
                         FilePropertiesLinkBtn.Attributes.Add("onclick", PDFThumbNails_.FilePropertyURL);
 
                         ShowPropertiesIcon();
+                        ShowNavigationPanel();
                        
                         if (PDFThumbNails_.IsNewFile)
                             NewLbl.Visible = true;

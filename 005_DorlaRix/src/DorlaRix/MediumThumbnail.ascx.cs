@@ -242,6 +242,7 @@ namespace DorlaRix
                     }
                     catch
                     {
+                        fileName = PDFThumbNails_.PDFFileName;   // shown whole where it cannot be measured
                     }
                     finally
                     {
@@ -291,6 +292,7 @@ namespace DorlaRix
 
 
                         ShowPropertiesIcon();
+                        ShowNavigationPanel();
 
                         // Show/hide the new file image based on the files name to the thumb nail 
                         if (PDFThumbNails_.IsNewFile == true)
@@ -421,9 +423,9 @@ namespace DorlaRix
                 NewLbl.Visible = false;
                 FilePropertiesLinkBtn.Enabled = false;
                 PrevPDFPageImgBtn.Enabled = false;
-                PrevPDFPageImgBtn.ImageUrl = "~/Images/MoveLeftGrayedSmall.gif";
+                PrevPDFPageImgBtn.ImageUrl = "~/Images/MoveLeftGrayedMedium.gif";
                 NextPDFPageImgBtn.Enabled = false;
-                NextPDFPageImgBtn.ImageUrl = "~/Images/MoveRightGrayedSmall.gif";
+                NextPDFPageImgBtn.ImageUrl = "~/Images/MoveRightGrayedMedium.gif";
             }
             catch (Exception ex)
             {

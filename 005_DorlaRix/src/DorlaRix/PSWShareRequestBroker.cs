@@ -473,7 +473,14 @@ namespace DorlaRix
                 while (flag)
                 {
                     Int32 bytes = ns.Read(bytesReceived, 0, bytesReceived.Length);
+                    if (bytes == 0)
+                        break;
                     String strTemp = Encoding.ASCII.GetString(bytesReceived, 0, bytes);
+
+                    // the end of message may have begun in the previous read
+                    int carry = Math.Min(strFeedback.Length, END_OF_MESSAGE.Length - 1);
+                    strTemp = strFeedback.Substring(strFeedback.Length - carry) + strTemp;
+                    strFeedback = strFeedback.Substring(0, strFeedback.Length - carry);
  
                     if (strTemp.Contains(END_OF_MESSAGE))
                     {

@@ -431,7 +431,7 @@ namespace DorlaRix
                 this.ViewState[VSK_ITEMS_PER_PAGE] = currentItemsPerPage_.ToString();
 
                 UpdateItemsCount();
-                NavigateToPage(0, false);
+                NavigateToPage(1, false);
 
                 //raise event
                 if (raiseEvent)
@@ -903,7 +903,7 @@ namespace DorlaRix
         {
             get
             {
-                string goToPageText = GoPageTB.Text;
+                string goToPageText = Convert.ToString(this.ViewState[VSK_GOPAGETEXT]);   // the posted text, before Page_Load shows the current page
                 int page = 0;
                 if (Int32.TryParse(goToPageText, out page) == true)
                 {
@@ -944,6 +944,7 @@ namespace DorlaRix
                 }
                 else
                 {
+                    currentPage_ = 0;
                     GoPageTB.Text = "0";
                     GoPageTB.Enabled = false;
                 }

@@ -199,6 +199,7 @@ namespace DorlaRix
                     }
                     catch
                     {
+                        originalFileDisplayName = PDFThumbNails_.PDFFileName;   // shown whole where it cannot be measured
                     }
                     finally
                     {
@@ -243,6 +244,7 @@ namespace DorlaRix
 
                         FilePropertiesLinkBtn.Attributes.Add("onclick", PDFThumbNails_.FilePropertyURL);
                         ShowPropertiesIcon();
+                        ShowNavigationPanel();
 
                         if (PDFThumbNails_.IsNewFile)
                         {
@@ -505,6 +507,7 @@ namespace DorlaRix
                         {
                             ExceptionManager.Publish(exception);
                         }
+                        ThumbImage.ImageUrl = "~/Images/DefaultTNSmall.bmp";   // not the previous page's image
                     }
 
                     #endregion

@@ -183,7 +183,6 @@ namespace PSWSharePCWebClient
         protected void Navigator_ItemsPerPageChangedEvent(object sender, ItemsPerPageChangedEventArgs e)
         {
             ThumbNailView.PageSize = e.CurrentItemsPerPage;
-            Navigator.SeekToPage(1);
             ThumbNailView.CurrentPageIndex = Navigator.CurrentPage - 1;
         }
 

@@ -190,7 +190,7 @@ namespace PSWSharePCWebClient
                     // Extract pdf file name from the request url
                     string pdfFileName = ExtractFileName(HttpContext.Current.Request.Url.ToString());
 
-                    FileNameLbl.Text = pdfFileName;
+                    FileNameLbl.Text = Server.HtmlEncode(pdfFileName);
                     // Save file name to ViewState
                     ViewState[VSK_FILEAUTH_FILE_NAME] = pdfFileName;
 
@@ -218,7 +218,7 @@ namespace PSWSharePCWebClient
                     if ((pdfFileNameObject != null) &&
                         (pdfFileNameObject.GetType() == typeof(string)))
                     {
-                        FileNameLbl.Text = pdfFileNameObject.ToString();
+                        FileNameLbl.Text = Server.HtmlEncode(pdfFileNameObject.ToString());
                     }
                     else
                     {
@@ -391,7 +391,7 @@ namespace PSWSharePCWebClient
             else
             {
                 // Now remove .pdf extension for processing multibyte
-                multiByteUrl = multiByteUrl.ToLower().Replace(".pdf", "");
+                multiByteUrl = multiByteUrl.Substring(0, multiByteUrl.Length - ".pdf".Length);
             }
 
             try
@@ -407,7 +407,7 @@ namespace PSWSharePCWebClient
                     }
                     else
                     {
-                        int stagePos = multiByteUrl.IndexOf('%', i + 1);
+                        int stagePos = Math.Min(i + 3, urlLength);    // an escape is "%" and two hex digits
                         string tmpDBCS = string.Empty;
                         if (i + 1 < urlLength)
                         {
@@ -871,39 +871,43 @@ namespace PSWSharePCWebClient
                             }
                         }
                         authenticator.Impersonate();
-
-                        // Find file location
-                        if (parentFolder == null)
-                        {
-                            throw new PSWSFatalException("Web Security: (PSWShare Web UI) " +
-                                GetResourceString("RES_STR_ERR_FAILED_GET_FILE_INFO"));
-                        }
-
-                        string fullpath = pdfFObj.Name + ".pdf";
-                        System.IO.Stream fs = System.IO.File.OpenRead(parentFolder.Path + @"\" + fullpath);
-                        
-                        byte[] tmpByte = new byte[fs.Length];
                         try
                         {
-                            fs.Read(tmpByte, 0, (int)fs.Length);
-                        }
-                        catch
-                        {
-                            throw new PSWSFatalException("Web Security: (PSWShare Web UI) " +
-                                GetResourceString("RES_STR_ERR_FAILED_GET_FILE_INFO"));
+                            // Find file location
+                            if (parentFolder == null)
+                            {
+                                throw new PSWSFatalException("Web Security: (PSWShare Web UI) " +
+                                    GetResourceString("RES_STR_ERR_FAILED_GET_FILE_INFO"));
+                            }
+
+                            string fullpath = pdfFObj.Name + ".pdf";
+                            System.IO.Stream fs = System.IO.File.OpenRead(parentFolder.Path + @"\" + fullpath);
+                        
+                            byte[] tmpByte = new byte[fs.Length];
+                            try
+                            {
+                                fs.Read(tmpByte, 0, (int)fs.Length);
+                            }
+                            catch
+                            {
+                                throw new PSWSFatalException("Web Security: (PSWShare Web UI) " +
+                                    GetResourceString("RES_STR_ERR_FAILED_GET_FILE_INFO"));
+                            }
+                            finally
+                            {
+                                fs.Close();
+                            }
+
+                            Response.ClearHeaders();
+                            Response.ContentType = "application/pdf";
+                            Response.AddHeader("content-disposition", "inline");
+                            Response.BinaryWrite(tmpByte);
+                            Response.End();
                         }
                         finally
                         {
-                            fs.Close();
+                            authenticator.Undo();
                         }
-
-                        Response.ClearHeaders();
-                        Response.ContentType = "application/pdf";
-                        Response.AddHeader("content-disposition", "inline");
-                        Response.BinaryWrite(tmpByte);
-                        Response.End();
-
-                        authenticator.Undo();
                     }
 				}
             }
