@@ -10,7 +10,7 @@ namespace PSWShare.Tests
         static string Folder(int id, int parent, string name, string children)
         {
             return "<folder space=\"\" folderID=\"" + id + "\" folderName=\"" + name + "\" defaultFolder=\"False\" parentFolderID=\"" + parent
-                + "\" shared=\"False\" totalFiles=\"0\" path=\"/share/" + name + "\" creationDateTime=\"2026-01-02T03:04:05\" childCount=\"0\""
+                + "\" shared=\"False\" totalFiles=\"0\" path=\"/share/" + name + "\" creationDateTime=\"2026-01-02T15:04:05\" childCount=\"0\""
                 + " active=\"True\" userFullName=\"HOST\\alice\">" + children + "</folder>";
         }
 
@@ -47,6 +47,16 @@ namespace PSWShare.Tests
             Assert.Equal("/share/Invoices/p2.png", invoice.ThumbNailPDF.GetThumbNailImageAt(1).ImageURL);
             Assert.True(root.GetFileByName("fresh notes").IsNewFile);
             Assert.False(root.GetFileByID(1).IsNewFile);
+            Assert.StartsWith("http:/share/Invoice 2007.pdf?folderID=", invoice.FileURL);
+        }
+
+        [Fact]
+        public void FileXmlHoldsTheFileInItsFolderWithTheFoldersCreationTime()
+        {
+            XmlElement folder = DralaTiaManager.GetFolderObjectFromXML(Tree(), 7).GetXMLForFile(2).DocumentElement;
+
+            Assert.Equal("Fresh Notes", ((XmlElement)folder.SelectSingleNode("file")).GetAttribute("name"));
+            Assert.Equal(new DateTime(2026, 1, 2, 15, 4, 5), DateTime.Parse(folder.GetAttribute("creationDateTime")));
         }
 
         [Theory]

@@ -435,7 +435,7 @@ namespace DralaTia
                 {
                     openFileURL = "http:" + parentFolderUNCPath_;
                     openFileURL = openFileURL.Replace("\\","/");
-                    openFileURL = openFileURL + "/" + name_ + ".pdf" + "&folderID="
+                    openFileURL = openFileURL + "/" + name_ + ".pdf" + "?folderID="
                         + folderID_.ToString() + "&fileID="
                         + fileID_.ToString()
                         + "&uiCulture=" + System.Threading.Thread.CurrentThread.CurrentCulture.Name;
@@ -1229,7 +1229,7 @@ namespace DralaTia
 					elem.SetAttribute("propertyURL", "");
 				else
 					elem.SetAttribute("propertyURL", "FileProperties.aspx?fileName=" 
-												+ name_ + "&parentFolderID=" + folderID_.ToString()
+												+ URLizeString(name_) + "&parentFolderID=" + folderID_.ToString()
 												+ "&fileID=" + fileID_.ToString()
 												+ "&uiCulture=" + System.Threading.Thread.CurrentThread.CurrentCulture.Name);
 				elem.SetAttribute("filePath", FilePath);

@@ -165,6 +165,8 @@ namespace DralaTia
 					else
 						return false;
 				}
+				else
+					return false;
 			}
 			catch(Exception ex)
 			{
@@ -208,6 +210,8 @@ namespace DralaTia
 					else
 						return false;
 				}
+				else
+					return false;
 			}
 			catch(Exception ex)
 			{

@@ -583,6 +583,7 @@ namespace DralaTia
 							break;
 						}
 					}
+					xmlDoc.AppendChild(mainElem);
 				}
 				else
 					throw new Exception("The XML for the current folder could not be created");
@@ -723,7 +724,7 @@ namespace DralaTia
 											int nextStart = fileStringToTest.IndexOf(retKeywords[i], lastStart);
 											if(nextStart != -1)
 											{
-												lastStart = nextStart;
+												lastStart = nextStart + retKeywords[i].Length;
 											}
 											else
 											{
@@ -1044,7 +1045,7 @@ namespace DralaTia
 				mainElem.SetAttribute("color", this.color_.ToString());
 				mainElem.SetAttribute("totalFiles", this.totalFiles_.ToString());
 				mainElem.SetAttribute("path", this.path_);
-				mainElem.SetAttribute("creationDateTime", this.creationDateTime_.ToString("MM/dd/yyyy hh:mm:ss"));
+				mainElem.SetAttribute("creationDateTime", this.creationDateTime_.ToString("MM/dd/yyyy HH:mm:ss"));
 				mainElem.SetAttribute("childCount", this.childCount_.ToString());
 				mainElem.SetAttribute("display", this.display_.ToString());
 				mainElem.SetAttribute("shareType", this.shareType_.ToString());

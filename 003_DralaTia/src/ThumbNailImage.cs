@@ -74,6 +74,7 @@ namespace DralaTia
 				{
 					this.imageBitmap_ = new Bitmap(this.imageURL_); 
 					this.imageWidth_ = this.imageBitmap_.Width;
+					this.imageBitmap_.Dispose();
 				}
 				catch(Exception){}
 				return this.imageWidth_;
@@ -90,6 +91,7 @@ namespace DralaTia
 				{
 					this.imageBitmap_ = new Bitmap(this.imageURL_); 
 					this.imageHeight_ = this.imageBitmap_.Height;
+					this.imageBitmap_.Dispose();
 				}
 				catch(Exception){}
 				return this.imageHeight_;

@@ -185,7 +185,7 @@ namespace DralaTia
 			try
 			{
 				if(this.ThumbNailImageCount >0 &&
-					this.currentThumbNailImageIndex_<this.ThumbNailImageCount)
+					this.currentThumbNailImageIndex_<this.ThumbNailImageCount-1)
 				{
 					this.currentThumbNailImageIndex_++;
 					return GetCurrentThumbNailImage();
