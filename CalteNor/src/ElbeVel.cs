@@ -15,7 +15,7 @@ namespace CalteNor
 		{
 			try
 			{
-				string	LogFilePath = "ZENRIVIA";
+				string	LogFilePrefix = "ZENRIVIA";
 				string	FileName = string.Empty;
 				string	localPath = string.Empty;
 				string	filePrefix = string.Empty;
@@ -25,14 +25,12 @@ namespace CalteNor
 				{
 					localPath = ConfigSettings["logPath"];
 					localPath = this.CreateLogDirectoryIfNotExists(localPath);
-					if(localPath == string.Empty)
-						localPath = "";
 					filePrefix = ConfigSettings["filePrefix"];
 					if(filePrefix != null && filePrefix != string.Empty)
-						LogFilePath = filePrefix;
+						LogFilePrefix = filePrefix;
 				}
 				DTNow = DateTime.Now;
-				FileName = string.Format("{0}{1}{2}.xml",localPath , LogFilePath, DTNow.ToString("yyyyMMMdd_HH"));
+				FileName = string.Format("{0}{1}{2}.xml",localPath , LogFilePrefix, DTNow.ToString("yyyyMMMdd_HH"));
 				XmlDocument xmlExcepDoc = new XmlDocument();
 
 				if(File.Exists(FileName))
@@ -122,8 +120,7 @@ namespace CalteNor
 				}
 				else
 				{
-					string localPath = "";
-					string tempPath = localPath+"\\"+dirPath;
+					string tempPath = "\\"+dirPath;
 					if(!Directory.Exists(tempPath))
 					{
 						Directory.CreateDirectory(tempPath);
