@@ -336,7 +336,7 @@ namespace DralaTia
 		/// <summary>
 		/// The file's modification progress
 		/// </summary>
-		public double ModificationProgess
+		public double ModificationProgress
 		{ get { return modificationProgress_; } }
 
 		/// <summary>
@@ -1047,7 +1047,7 @@ namespace DralaTia
 			try
 			{
 				DateTime presentDate = new DateTime(DateTime.Now.Year,DateTime.Now.Month,
-					DateTime.Now.Day,TOTAL_NUMBER_OF_COLUMNS,59,59);
+					DateTime.Now.Day,23,59,59);
 				TimeSpan dropDay = new TimeSpan(daysToCountAsNew,0,0,0);
 				DateTime startDate = presentDate.Subtract(dropDay);
 				DateTime newStartDate = new DateTime(startDate.Year, startDate.Month, startDate.Day,0,0,0);

@@ -41,7 +41,7 @@ namespace DralaTia
 			{
 				if(dtColumnPreferences==null)
 					throw new Exception("The column prefrences DataTable is not set properly");
-				if(dtColumnPreferences.Rows.Count < 23)
+				if(dtColumnPreferences.Rows.Count < FileObject.TOTAL_NUMBER_OF_COLUMNS)
 					throw new Exception("The number of columns in column preferences is not valid");
 
 				for(int i=0;i<dtColumnPreferences.Rows.Count;i++)
@@ -323,7 +323,7 @@ namespace DralaTia
 							if(((FileProperty)(this.addedFileProperties_[i])).ListIndex>((FileProperty)(this.addedFileProperties_[j])).ListIndex)
 							{
 								FileProperty temp = (FileProperty)(this.addedFileProperties_[i]);
-								this.addedFileProperties_[i] = (FileProperty)(this.addedFileProperties_[j]);
+								this.addedFileProperties_[i] = this.addedFileProperties_[j];
 								this.addedFileProperties_[j] = temp;
 							}
 						}

@@ -441,12 +441,10 @@ namespace DralaTia
 				tbl = new DataTable(tableName);
 				FileObject.AddColumnsToDataTable(ref tbl);
 
-				FileObject file;
 				if(null != aryFiles_ && aryFiles_.Count > 0)
 				{
-					foreach(object currentFile in aryFiles_)
+					foreach(FileObject file in aryFiles_)
 					{
-						file = (FileObject)(currentFile);
 						file.AddToDataTable(ref tbl, resourceDelegate);
 					}
 				}
@@ -877,9 +875,8 @@ namespace DralaTia
 			{
 				if(null != aryFiles_ && aryFiles_.Count > 0)
 				{
-					foreach(object fileObj in aryFiles_)
+					foreach(FileObject file in aryFiles_)
 					{
-						FileObject file = (FileObject)fileObj;
 						ThumbNailPDF tnPDF = file.ThumbNailPDF;
 						if(null != tnPDF) tnPDFCollection.Add(tnPDF);
 					}
@@ -906,9 +903,8 @@ namespace DralaTia
 				{
 					if(arySubFolders_.Count > 0)
 					{
-						foreach(object sFolderObj in arySubFolders_)
+						foreach(FolderObject sFolder in arySubFolders_)
 						{
-							FolderObject sFolder = (FolderObject)sFolderObj;
 							bool skipThisFolder = false;
 
 							//The folders are not to be included in here so skipping.
@@ -945,9 +941,8 @@ namespace DralaTia
 					throw new Exception("The parent element is not initialized");
 				if(aryFiles_.Count > 0)
 				{
-					foreach(object currentFileObj in aryFiles_)
+					foreach(FileObject currentFile in aryFiles_)
 					{
-						FileObject currentFile = (FileObject)currentFileObj;
 						XmlElement elem = currentFile.GetXML(ref xmlDoc);
 						if(null != elem) 					
 							parentElem.AppendChild(elem);
@@ -976,9 +971,8 @@ namespace DralaTia
 
 				if(aryFiles_.Count > 0)
 				{
-					foreach(object currentFileObj in aryFiles_)
+					foreach(FileObject currentFile in aryFiles_)
 					{
-						FileObject currentFile = (FileObject)currentFileObj;
 						XmlElement elem = currentFile.GetXML(ref xmlDoc);
 						if(null != elem) 					
 							parentElem.AppendChild(elem);
@@ -987,9 +981,8 @@ namespace DralaTia
 
 				if(arySubFolders_.Count > 0)
 				{
-					foreach(object currentFolderObj in arySubFolders_)
+					foreach(FolderObject currentFolder in arySubFolders_)
 					{
-						FolderObject currentFolder = (FolderObject)currentFolderObj;
 						if(!IsRestrictedFolder(currentFolder.FolderID))
 						{
 							currentFolder.GetXMLForAllFiles(ref xmlDoc, ref parentElem);
