@@ -102,7 +102,7 @@ namespace PSWShare.Tests
         public void LogOffRemovesTheTempFolderAndEndsTheSession(bool fromVersionPage)
         {
             Browser browser = MfpLoginTests.LogIn("alice", "alice123");
-            string temp = Path.Combine(Sites.Root, "004_BrireZo/temp", browser.SessionID);
+            string temp = Path.Combine(Sites.Root, "BrireZo/temp", browser.SessionID);
             Assert.True(Directory.Exists(temp));
             if (fromVersionPage)
                 browser.Click("VersionSelect");

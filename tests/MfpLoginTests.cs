@@ -42,7 +42,7 @@ namespace PSWShare.Tests
         [Fact]
         public void GoodLoginCreatesTheProfileRowAndTempFolderAndOpensDetails()
         {
-            string database = Path.Combine(Sites.Root, "004_BrireZo/DATA/PSWSPROFILEDB.MDB");
+            string database = Path.Combine(Sites.Root, "BrireZo/DATA/PSWSPROFILEDB.MDB");
             using (SqliteConnection connection = new SqliteConnection("Data Source=" + database))
             {
                 connection.Open();
@@ -51,7 +51,7 @@ namespace PSWShare.Tests
                 Browser browser = LogIn("carol", "carol123");
 
                 Assert.EndsWith("/PSWSMFP/DetailsMFP.aspx", browser.Url.AbsolutePath);
-                Assert.True(Directory.Exists(Path.Combine(Sites.Root, "004_BrireZo/temp", browser.SessionID)));
+                Assert.True(Directory.Exists(Path.Combine(Sites.Root, "BrireZo/temp", browser.SessionID)));
                 Assert.Equal(1L, new SqliteCommand("SELECT COUNT(*) FROM USER_PROFILE WHERE USER_ID LIKE '%\\carol'", connection).ExecuteScalar());
                 Assert.Equal(23L, new SqliteCommand("SELECT COUNT(*) FROM COLUMN_PREFERENCES WHERE USER_ID LIKE '%\\carol'", connection).ExecuteScalar());
             }
