@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="BrireZo.WebForm5" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="BrireZo.WebForm1" %>
 <html>
 <head><title>WebForm1</title></head>
 <body>

@@ -97,7 +97,7 @@ public class DetailsMFP : System.Web.UI.Page
 
     private NameValueCollection InternalQueryString = new NameValueCollection();
     private string strVersionNavigationURL_ = string.Empty;
-    private string strPrefereneceNavigationURL_ = string.Empty;
+    private string strPreferenceNavigationURL_ = string.Empty;
 
     public int Twidth = 144;
     public int Theight = 244;
@@ -157,7 +157,7 @@ public class DetailsMFP : System.Web.UI.Page
         get
         {
             object dataObject = Session["_CurrCultureName"];
-            if ((dataObject == null) || (dataObject == null) || (dataObject.GetType() != typeof(string))) return string.Empty;
+            if ((dataObject == null) || (dataObject.GetType() != typeof(string))) return string.Empty;
             else return dataObject.ToString();
         }
     }
@@ -167,7 +167,7 @@ public class DetailsMFP : System.Web.UI.Page
         get
         {
             object dataObject = Session["_ResourceAsstnt"];
-            if ((dataObject == null) || (dataObject == null) || (dataObject.GetType() != typeof(ResourceAssistant)))
+            if ((dataObject == null) || (dataObject.GetType() != typeof(ResourceAssistant)))
             {
                 ResourceAssistant NewUserRsrcAstnt = new ResourceAssistant();
                 return NewUserRsrcAstnt;
@@ -360,7 +360,7 @@ public class DetailsMFP : System.Web.UI.Page
 
     protected void FilesDataGrid_PreRender(object sender, System.EventArgs e)
     {
-        bool dumbFlag = false;
+        bool isVisibleColumn = false;
         // display the relevant data grid columns
         for (int i = 0; i < FilesDataGrid.Columns.Count; i++)
         {
@@ -368,14 +368,14 @@ public class DetailsMFP : System.Web.UI.Page
             {
                 if (FilesDataGrid.Columns[i].HeaderText.ToUpper() == arrVisible[j].ToString().ToUpper())
                 {
-                    dumbFlag = true;
+                    isVisibleColumn = true;
                     break;
                 }
             }
-            if (dumbFlag)
+            if (isVisibleColumn)
             {
                 FilesDataGrid.Columns[i].Visible = true;
-                dumbFlag = false;
+                isVisibleColumn = false;
             }
             else
             {
@@ -396,8 +396,8 @@ public class DetailsMFP : System.Web.UI.Page
         }//end if              
 
         DataTable dtColSt = new DataTable();
-        bool isiMPERSONATE = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
-        if (isiMPERSONATE == true)
+        bool isImpersonated = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
+        if (isImpersonated == true)
         {
             try
             {
@@ -617,7 +617,7 @@ public class DetailsMFP : System.Web.UI.Page
     #region loadThumbnailImage()
     private void loadThumbnailImage()
     {
-        DataTable dtFileINfo = new DataTable();
+        DataTable dtFileInfo = new DataTable();
 
         int intStartVal = 0;
         int intEndVal = 0;
@@ -625,13 +625,13 @@ public class DetailsMFP : System.Web.UI.Page
         int intEndVALOfDisplay = 0;
         if (Session["sessdtFileInfo"] == null)
         {
-            bool isiMPERSONATE = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
-            if (isiMPERSONATE == true)
+            bool isImpersonated = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
+            if (isImpersonated == true)
             {
                 try
                 {
-                    dtFileINfo = PSWShareRequestBroker.GetAllThumbnail(SessionHost, SessionUser, folderID);
-                    Session["sessdtFileInfo"] = dtFileINfo;
+                    dtFileInfo = PSWShareRequestBroker.GetAllThumbnail(SessionHost, SessionUser, folderID);
+                    Session["sessdtFileInfo"] = dtFileInfo;
                 }
                 finally
                 {
@@ -641,10 +641,10 @@ public class DetailsMFP : System.Web.UI.Page
         }
         else
         {
-            dtFileINfo = (DataTable)Session["sessdtFileInfo"];
+            dtFileInfo = (DataTable)Session["sessdtFileInfo"];
         }//end if            
 
-        if (dtFileINfo.Rows.Count == 0)
+        if (dtFileInfo.Rows.Count == 0)
         {
             ThumbFilesNoDataLabel.Visible = true;
             DetailsFilesPanel.Visible = false;
@@ -652,13 +652,13 @@ public class DetailsMFP : System.Web.UI.Page
         }
         PagedDataSource objFile = new PagedDataSource();
 
-        objFile.DataSource = dtFileINfo.DefaultView;
+        objFile.DataSource = dtFileInfo.DefaultView;
         objFile.AllowPaging = true;
         objFile.PageSize = Convert.ToInt32(Session["NoOf_Thumbnail_PerPage"]);
         this.DtlstThumbNails.RepeatColumns = Convert.ToInt32(Session["NoOf_Thumbnail_PerPage"]);
         objFile.CurrentPageIndex = CurrentPage;
 
-        if (dtFileINfo.Rows.Count > 0)
+        if (dtFileInfo.Rows.Count > 0)
         {
             DtlstThumbNails.DataSource = objFile;
             DtlstThumbNails.DataBind();
@@ -685,25 +685,25 @@ public class DetailsMFP : System.Web.UI.Page
 
             }
 
-            if (intEndVal >= dtFileINfo.Rows.Count)
+            if (intEndVal >= dtFileInfo.Rows.Count)
             {
-                intEndVal = dtFileINfo.Rows.Count - 1;
-                intEndVALOfDisplay = dtFileINfo.Rows.Count;
+                intEndVal = dtFileInfo.Rows.Count - 1;
+                intEndVALOfDisplay = dtFileInfo.Rows.Count;
             }
 
-            bool isiMPERSONATE = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
-            if (isiMPERSONATE == true)
+            bool isImpersonated = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
+            if (isImpersonated == true)
             {
                 try
                 {
-                    buildThumbnailImage(intStartVal, intEndVal, dtFileINfo);
+                    buildThumbnailImage(intStartVal, intEndVal, dtFileInfo);
                 }
                 finally
                 {
                     authenticator.Undo();
                 }
             }
-            lblTotalPage.Text = "  " + intStartVALOfDisplay.ToString() + "-" + intEndVALOfDisplay.ToString() + "/" + dtFileINfo.Rows.Count;
+            lblTotalPage.Text = "  " + intStartVALOfDisplay.ToString() + "-" + intEndVALOfDisplay.ToString() + "/" + dtFileInfo.Rows.Count;
         }
         else
         {
@@ -726,7 +726,6 @@ public class DetailsMFP : System.Web.UI.Page
         DtlstThumbNails.RepeatColumns = 2;
 
         strjavascript = "<script language='Javascript'> \n";
-        DataTable dt = new DataTable();
         HttpSessionState sessObj = HttpContext.Current.Session;
 
 
@@ -805,20 +804,20 @@ public class DetailsMFP : System.Web.UI.Page
             //using the sort column name to sort the datatable          
 
 
-            DataTable dtFIleInfo = new DataTable();
-            bool isiMPERSONATE = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
-            if (isiMPERSONATE == true)
+            DataTable dtFileInfo = new DataTable();
+            bool isImpersonated = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
+            if (isImpersonated == true)
             {
                 try
                 {
-                    dtFIleInfo = PSWShareRequestBroker.GetFiles(SessionHost, SessionUser, folderID, fileSortColumnName_, SortType_);
+                    dtFileInfo = PSWShareRequestBroker.GetFiles(SessionHost, SessionUser, folderID, fileSortColumnName_, SortType_);
                 }
                 finally
                 {
                     authenticator.Undo();
                 }
             }
-            if (dtFIleInfo.Rows.Count > 0)
+            if (dtFileInfo.Rows.Count > 0)
             {
                 if (Session["pageSize"] == null)
                 {
@@ -831,19 +830,19 @@ public class DetailsMFP : System.Web.UI.Page
                 startRange = ((FilesDataGrid.CurrentPageIndex * FilesDataGrid.PageSize) + 1);
                 endRange = startRange + FilesDataGrid.PageSize - 1;
 
-                if (endRange > dtFIleInfo.Rows.Count)
+                if (endRange > dtFileInfo.Rows.Count)
                 {
-                    endRange = dtFIleInfo.Rows.Count;
+                    endRange = dtFileInfo.Rows.Count;
                 }
 
-                CurrentRangeLbl.Text = "  " + startRange.ToString() + "-" + endRange.ToString() + "/" + dtFIleInfo.Rows.Count;
+                CurrentRangeLbl.Text = "  " + startRange.ToString() + "-" + endRange.ToString() + "/" + dtFileInfo.Rows.Count;
 
                 // update the total pages
-                double totalPages = Math.Ceiling((double)dtFIleInfo.Rows.Count / FilesDataGrid.PageSize);
+                double totalPages = Math.Ceiling((double)dtFileInfo.Rows.Count / FilesDataGrid.PageSize);
                 hidDetailTotalPages.Value = totalPages.ToString();
 
                 // associate the datagrid with the files table
-                FilesDataGrid.DataSource = dtFIleInfo;
+                FilesDataGrid.DataSource = dtFileInfo;
                 FilesDataGrid.DataBind();
 
                 lblFileTotal.Text = FilesDataGrid.PageCount.ToString();
@@ -1046,9 +1045,9 @@ public class DetailsMFP : System.Web.UI.Page
         }
         catch (Exception e)
         {
-            PSWSFatalException PSWSFatalException = new PSWSFatalException(("PSWShare MFP UI - Failed to check Web Access"), e);
-            ExceptionManager.Publish(PSWSFatalException);
-            Session["_LastError"] = PSWSFatalException;
+            PSWSFatalException pswsFatalException = new PSWSFatalException("PSWShare MFP UI - Failed to check Web Access", e);
+            ExceptionManager.Publish(pswsFatalException);
+            Session["_LastError"] = pswsFatalException;
             Response.Redirect("~/Error.aspx?culture=" + CurrentCultureName);
         }
 
@@ -1064,8 +1063,8 @@ public class DetailsMFP : System.Web.UI.Page
         hidPreviosColSts.Value = "OFF";
         ServiceController sc = new ServiceController();
         sc.ServiceName = "PSW Share Proxy Service";
-        bool isiMPERSONATE = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
-        if (isiMPERSONATE == true)
+        bool isImpersonated = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
+        if (isImpersonated == true)
         {
             try
             {
@@ -1089,14 +1088,13 @@ public class DetailsMFP : System.Web.UI.Page
             fileGoImageBtn.Attributes.Add("onclick", "javascript:return IsValidDetailPageNo()");
 
             strVersionNavigationURL_ = "~/VersionMFP.aspx";
-            strPrefereneceNavigationURL_ = "~/PreferencesMFP.aspx";
+            strPreferenceNavigationURL_ = "~/PreferencesMFP.aspx";
 
 
-            DataSet dsFolders = new DataSet();
             DataTable dtFolders = new DataTable();
 
-            isiMPERSONATE = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
-            if (isiMPERSONATE == true)
+            isImpersonated = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
+            if (isImpersonated == true)
             {
                 try
                 {
@@ -1435,12 +1433,11 @@ public class DetailsMFP : System.Web.UI.Page
     protected void LogoffSelect_Click(object sender, ImageClickEventArgs e)
     {
         string PATH = Server.MapPath("") + "\\temp\\" + Session.SessionID;
-        string TempPath = string.Empty;
 
             try
             {
-                bool isiMPERSONATE = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
-                if (isiMPERSONATE == true)
+                bool isImpersonated = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
+                if (isImpersonated == true)
                 {
                     try
                     {
@@ -1570,7 +1567,7 @@ public class DetailsMFP : System.Web.UI.Page
     {
         try
         {
-            Session["pageSize"] = Convert.ToInt32(10);
+            Session["pageSize"] = 10;
             FilesDataGrid.CurrentPageIndex = 0;
             loadFiles();
             updateNoOfPageIconStatusDtl(10);
@@ -1591,7 +1588,7 @@ public class DetailsMFP : System.Web.UI.Page
     {
         try
         {
-            Session["pageSize"] = Convert.ToInt32(25);
+            Session["pageSize"] = 25;
             FilesDataGrid.CurrentPageIndex = 0;
             loadFiles();
             updateNoOfPageIconStatusDtl(25);
@@ -1612,7 +1609,7 @@ public class DetailsMFP : System.Web.UI.Page
     {
         try
         {
-            Session["pageSize"] = Convert.ToInt32(50);
+            Session["pageSize"] = 50;
             FilesDataGrid.CurrentPageIndex = 0;
             loadFiles();
             updateNoOfPageIconStatusDtl(50);
@@ -1634,7 +1631,7 @@ public class DetailsMFP : System.Web.UI.Page
     {
         try
         {
-            Session["pageSize"] = Convert.ToInt32(100);
+            Session["pageSize"] = 100;
             FilesDataGrid.CurrentPageIndex = 0;
             loadFiles();
             updateNoOfPageIconStatusDtl(100);
@@ -1706,8 +1703,8 @@ public class DetailsMFP : System.Web.UI.Page
     {
         try
         {
-            bool isiMPERSONATE = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
-            if (isiMPERSONATE == true)
+            bool isImpersonated = authenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]);
+            if (isImpersonated == true)
             {
                 try
                 {
@@ -1735,7 +1732,7 @@ public class DetailsMFP : System.Web.UI.Page
     }
     #endregion
 
-    #region FilPageLastImgBtn_Click(object sender, ImageClickEventArgs e)
+    #region FilePageLastImgBtn_Click(object sender, ImageClickEventArgs e)
     protected void FilePageLastImgBtn_Click(object sender, ImageClickEventArgs e)
     {
         try
@@ -1842,7 +1839,7 @@ public class DetailsMFP : System.Web.UI.Page
     {
         try
         {
-            Response.Redirect(strPrefereneceNavigationURL_);
+            Response.Redirect(strPreferenceNavigationURL_);
         }
         catch (System.Threading.ThreadAbortException) { throw; }
         catch (System.Exception)

@@ -94,10 +94,10 @@ namespace BrireZo
 
             catch		(Exception ex)
             {
-                 PSWSFatalException CustumEx;
-                    CustumEx = new PSWSFatalException(" MFP UI-Error setting page cacheability and expiration time", ex);
-                    ExceptionManager.Publish(CustumEx);
-                    Session["_LastError"] = CustumEx;
+                 PSWSFatalException customEx;
+                    customEx = new PSWSFatalException(" MFP UI-Error setting page cacheability and expiration time", ex);
+                    ExceptionManager.Publish(customEx);
+                    Session["_LastError"] = customEx;
 
                     //redirect to the error page
                     Response.Redirect("~/Error.aspx?culture=" + CurrentCultureName);
@@ -396,10 +396,10 @@ namespace BrireZo
                     String strPassword = PasswordText.Text;
                     PasswordText.Text = "";
 
-                    Authenticator objAutherntic = new Authenticator();
+                    Authenticator objAuthenticator = new Authenticator();
                     NameValueCollection MyCollection = new NameValueCollection();
 
-                    if (objAutherntic.Impersonate(strUserID, strPassword))
+                    if (objAuthenticator.Impersonate(strUserID, strPassword))
                     {
                         // Service controller to check the proxy service status
                         ServiceController sccontroller = new ServiceController();
@@ -433,14 +433,14 @@ namespace BrireZo
                         }
                         finally
                         {
-                            objAutherntic.Undo();
+                            objAuthenticator.Undo();
                         }
 
                         string targeturlsession = System.Guid.NewGuid().ToString();
                         targeturlsession = targeturlsession.Replace("{", "");
                         targeturlsession = targeturlsession.Replace("-", "");
                         Session["_InternalSessionID"] = targeturlsession;
-                        Session["_Authenticator"] = objAutherntic.WindowsIdentity;
+                        Session["_Authenticator"] = objAuthenticator.WindowsIdentity;
                     }
                     else
                     {
@@ -490,9 +490,9 @@ namespace BrireZo
                     string userNametemp = string.Empty;
                     if (strUserID.Contains("\\") != false)
                     {
-                        string[] separat = strUserID.Split('\\');
-                        domainName = separat[0];
-                        userNametemp = separat[1];
+                        string[] userIDParts = strUserID.Split('\\');
+                        domainName = userIDParts[0];
+                        userNametemp = userIDParts[1];
                     }
                     Session["domainName"] = domainName;
                     Session["userNametemp"] = userNametemp;
@@ -504,7 +504,7 @@ namespace BrireZo
                     Application["TempDataPath"] = Server.MapPath("~/temp");
 
                     // Set the user's profile in the Session Object
-                    if (objAutherntic.Impersonate((WindowsIdentity)Session["_Authenticator"]))
+                    if (objAuthenticator.Impersonate((WindowsIdentity)Session["_Authenticator"]))
                     {
                         try
                         {
@@ -516,7 +516,7 @@ namespace BrireZo
                         }
                         finally
                         {
-                            objAutherntic.Undo();
+                            objAuthenticator.Undo();
                         }
                     }
                     if (objUserProfile.MFPView == 1)
@@ -551,10 +551,10 @@ namespace BrireZo
 
             catch (Exception ex)
             {
-                PSWSFatalException CustumEx;
-                CustumEx = new PSWSFatalException("Error while authenticating user", ex);
-                ExceptionManager.Publish(CustumEx);
-                Session["_LastError"] = CustumEx;
+                PSWSFatalException customEx;
+                customEx = new PSWSFatalException("Error while authenticating user", ex);
+                ExceptionManager.Publish(customEx);
+                Session["_LastError"] = customEx;
 
                 //redirect to the error page
                 Response.Redirect("~/Error.aspx?culture=" + CurrentCultureName);
@@ -590,10 +590,10 @@ namespace BrireZo
 			}
 			catch (Exception ex)
 			{
-				PSWSFatalException CustumEx;
-				CustumEx = new PSWSFatalException("PSWShare MFP UI - Failed to Change Language", ex);
-				ExceptionManager.Publish(CustumEx);
-				Session["_LastError"] = CustumEx;
+				PSWSFatalException customEx;
+				customEx = new PSWSFatalException("PSWShare MFP UI - Failed to Change Language", ex);
+				ExceptionManager.Publish(customEx);
+				Session["_LastError"] = customEx;
 
 				//redirect to the error page
 				Response.Redirect("~/Error.aspx?culture=" + CurrentCultureName);
@@ -633,10 +633,10 @@ namespace BrireZo
 				
             catch (Exception ex)
             {
-                PSWSFatalException CustumEx;
-                CustumEx = new PSWSFatalException("PSWShare MFP UI - Failed to render control", ex);
-                ExceptionManager.Publish(CustumEx);
-                Session["_LastError"] = CustumEx;
+                PSWSFatalException customEx;
+                customEx = new PSWSFatalException("PSWShare MFP UI - Failed to render control", ex);
+                ExceptionManager.Publish(customEx);
+                Session["_LastError"] = customEx;
                 //redirect to the error page
                 Response.Redirect("~/Error.aspx?culture=" + CurrentCultureName);
             }
@@ -652,15 +652,15 @@ namespace BrireZo
 			{
 
 				string resultMaxCount = string.Empty;
-				result = DorlaRix.PSWShareRequestBroker.CheckWebAccess(Request.UserHostAddress, "dummydomain" + "\\" + "dummyuser", 1, out resultMaxCount);
+				result = DorlaRix.PSWShareRequestBroker.CheckWebAccess(Request.UserHostAddress, "dummydomain" + "\\" + "dummyuser", (int)DorlaRix.PSWShareRequestBroker.WebContentItem.MFP, out resultMaxCount);
 
 			}
 			catch (Exception ex)
 			{
-				PSWSFatalException CustumEx;
-				CustumEx = new PSWSFatalException("PSWShare MFP UI - Failed to Validate Web Access", ex);
-				ExceptionManager.Publish(CustumEx);
-				Session["_LastError"] = CustumEx;
+				PSWSFatalException customEx;
+				customEx = new PSWSFatalException("PSWShare MFP UI - Failed to Validate Web Access", ex);
+				ExceptionManager.Publish(customEx);
+				Session["_LastError"] = customEx;
 
 				//redirect to the error page
 				Response.Redirect("~/Error.aspx?culture=" + CurrentCultureName);

@@ -8,9 +8,9 @@ using System.Web.UI.HtmlControls;
 namespace BrireZo
 {
 	/// <summary>
-	/// Summary description for WebForm5.
+	/// Summary description for WebForm1.
 	/// </summary>
-	public class WebForm5 : System.Web.UI.Page
+	public class WebForm1 : System.Web.UI.Page
 	{
 		protected System.Web.UI.HtmlControls.HtmlForm form1;
 

@@ -73,7 +73,7 @@ namespace DorlaRix
         {
             try
             {
-                Title = "DORBETRA Share Web UI - Navigation Error";    
+                Title = "PSW Share Web UI - Navigation Error";    
             }
             catch (Exception ex)
             {
