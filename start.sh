@@ -13,7 +13,7 @@ gcc -shared -fPIC -O2 -DUSERS_FILE="\"$ROOT/stubs/SignIn/users\"" -o "$RUN/lib/l
 ln -sf libadvapi32.so "$RUN/lib/libkernel32.so"
 
 # the profile database of each client, made once from the schema and seed
-for site in BrireZo 005_DorlaRix; do
+for site in BrireZo DorlaRix; do
     mkdir -p "$ROOT/$site/DATA"
     [ -f "$ROOT/$site/DATA/PSWSPROFILEDB.MDB" ] || sqlite3 "$ROOT/$site/DATA/PSWSPROFILEDB.MDB" < "$ROOT/PSWSUserProfile/PSWSProfileDB.sql"
 done
@@ -32,7 +32,7 @@ cp "$ROOT/stubs/Swift3D.pdf" "$RUN/C:/Swift3D.pdf"
 Xvfb :99 -screen 0 1024x768x24 -nolisten tcp > "$RUN/logs/xvfb.log" 2>&1 &
 echo $! > "$RUN/xvfb.pid"
 
-APPS="/PSWShareWebService:$ROOT/006_PSWShareWebService,/PSWSMFP:$ROOT/BrireZo,/:$ROOT/005_DorlaRix"
+APPS="/PSWShareWebService:$ROOT/006_PSWShareWebService,/PSWSMFP:$ROOT/BrireZo,/:$ROOT/DorlaRix"
 (cd "$RUN" && MONO_IOMAP=all DISPLAY=:99 LD_LIBRARY_PATH="$RUN/lib" exec fastcgi-mono-server4 --applications="$APPS" --socket=tcp:127.0.0.1:9000 \
     > "$RUN/logs/fastcgi.log" 2>&1) &
 echo $! > "$RUN/fastcgi.pid"

@@ -160,7 +160,7 @@ namespace PSWShare.Tests
         public void SessionEndRemovesTheThumbnailFolder()
         {
             Browser browser = PcLoginTests.LogIn("alice", "alice123");
-            string folder = Path.Combine(Sites.Root, "005_DorlaRix", "Images", Regex.Match(browser.Page, "thmbTemp[0-9a-f]{32}").Value);
+            string folder = Path.Combine(Sites.Root, "DorlaRix", "Images", Regex.Match(browser.Page, "thmbTemp[0-9a-f]{32}").Value);
             Assert.True(Directory.Exists(folder));
 
             browser.Get("http://localhost/NavError.aspx").Post("LoginSelect", "Log in");   // its close ends the session

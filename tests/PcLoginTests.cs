@@ -54,7 +54,7 @@ namespace PSWShare.Tests
         [Fact]
         public void GoodLoginStoresTheProfileAndOpensDetails()
         {
-            string database = Path.Combine(Sites.Root, "005_DorlaRix/DATA/PSWSPROFILEDB.MDB");
+            string database = Path.Combine(Sites.Root, "DorlaRix/DATA/PSWSPROFILEDB.MDB");
             using (SqliteConnection connection = new SqliteConnection("Data Source=" + database))
             {
                 connection.Open();
