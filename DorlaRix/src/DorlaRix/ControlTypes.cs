@@ -16,7 +16,7 @@ namespace DorlaRix
     /// <summary>LargeThumbNailView passes on a thumbnail's UpdateThumbNailEvent.</summary>
     public delegate void UpdateThumbNailViewEventHandler(object sender, EventArgs e);
 
-    public delegate void PopuCalendarLoadedEventHandler(object sender, EventArgs e);
+    public delegate void PopupCalendarLoadedEventHandler(object sender, EventArgs e);
 
-    public delegate void PopuCalendarClosedEventHandler(object sender, EventArgs e);
+    public delegate void PopupCalendarClosedEventHandler(object sender, EventArgs e);
 }

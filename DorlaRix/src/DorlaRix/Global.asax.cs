@@ -161,17 +161,17 @@ namespace DorlaRix
 					// handle the Image control postbacks
 					string controlId = string.Empty;
 					Control ctl = null;
-					foreach (string ctl1 in page.Request.Form)
+					foreach (string formField in page.Request.Form)
 					{
 						// image buttons post their click coordinates as .x and .y
-						if (ctl1.EndsWith(".x") || ctl1.EndsWith(".y"))
+						if (formField.EndsWith(".x") || formField.EndsWith(".y"))
 						{
-							controlId = ctl1.Substring(0, ctl1.Length - 2);
+							controlId = formField.Substring(0, formField.Length - 2);
 							ctl = page.FindControl(controlId);
 						}
 						else
 						{
-							ctl = page.FindControl(ctl1);
+							ctl = page.FindControl(formField);
 						}
 
 						if (ctl is System.Web.UI.WebControls.Button ||

@@ -1386,12 +1386,12 @@ namespace DorlaRix
 			{
 				if (thumbNailPDFCollection_ != null && thumbNailPDFCollection_.Count > 0)
 				{
-					int totalPOs	= thumbNailPDFCollection_.Count;
+					int totalPDFs	= thumbNailPDFCollection_.Count;
 					int itemsPerPage = (int)this.PageSize;
 
 
-					int totalPages = totalPOs / itemsPerPage;
-					int remaining	= totalPOs % itemsPerPage;
+					int totalPages = totalPDFs / itemsPerPage;
+					int remaining	= totalPDFs % itemsPerPage;
 
 					if (remaining > 0)
 						totalPages += 1;

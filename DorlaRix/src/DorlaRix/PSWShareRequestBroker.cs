@@ -47,17 +47,17 @@ namespace DorlaRix
         {
             try
             {
-                bool sessionValid = false;
+                bool sessionInvalid = false;
                 if (HttpContext.Current.Session[SESSIONNAMEFORBROWSER] != null)
                 {
                     if (HttpContext.Current.Session[SESSIONNAMEFORBROWSER].ToString().ToUpper() != "MFP")
-                        sessionValid = true;
+                        sessionInvalid = true;
                 }
                 else
                 {
-                    sessionValid = true;
+                    sessionInvalid = true;
                 }
-                if (HttpContext.Current.Session[SESSIONNAMEFORUSERPROFILE] == null || sessionValid)
+                if (HttpContext.Current.Session[SESSIONNAMEFORUSERPROFILE] == null || sessionInvalid)
                     throw new CalteNor.PSWSFatalException("Currect session is invalid/has expired. Please re-login"); 
                 
             }

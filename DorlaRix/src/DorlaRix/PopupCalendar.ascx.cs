@@ -18,8 +18,8 @@ namespace DorlaRix
         private int left_;
         private int top_;
 
-        public event PopuCalendarLoadedEventHandler OnPopupCalendarLoaded;
-        public event PopuCalendarClosedEventHandler OnPopupCalendarClosed;
+        public event PopupCalendarLoadedEventHandler OnPopupCalendarLoaded;
+        public event PopupCalendarClosedEventHandler OnPopupCalendarClosed;
 
         private PSWShareResourceManagement.ResourceAssistant ResourceAssistant
         {

@@ -9,7 +9,6 @@ using System.Web.SessionState;
 using System.Drawing;
 using DralaTia;
 using CalteNor;
-using ZENRIVIAFatalException = CalteNor.PSWSFatalException;
 using Microsoft.ApplicationBlocks.ExceptionManagement;
 using PSWShareResourceManagement;
 using System.Windows.Forms;
@@ -345,7 +344,7 @@ namespace DorlaRix
             }
             catch (Exception err)
             {
-                throw new ZENRIVIAFatalException("Failed attach the ThumbNailPDF object to the MediumThumbnail control", err);
+                throw new PSWSFatalException("Failed attach the ThumbNailPDF object to the MediumThumbnail control", err);
             }
         }
 
@@ -367,7 +366,7 @@ namespace DorlaRix
             }
             catch (Exception err)
             {
-                throw new ZENRIVIAFatalException("Failed to clear the thumb nail icon control", err);
+                throw new PSWSFatalException("Failed to clear the thumb nail icon control", err);
             }
         }
        
@@ -391,7 +390,7 @@ namespace DorlaRix
             }
             catch (Exception err)
             {
-                throw new ZENRIVIAFatalException("Failed to display the next thumbnail image", err);
+                throw new PSWSFatalException("Failed to display the next thumbnail image", err);
             }
         }
 
@@ -408,7 +407,7 @@ namespace DorlaRix
             }
             catch (Exception err)
             {
-                throw new ZENRIVIAFatalException("Failed to display the next thumbnail image", err);
+                throw new PSWSFatalException("Failed to display the next thumbnail image", err);
             }
         }
 
@@ -424,7 +423,7 @@ namespace DorlaRix
             }
             catch (Exception err)
             {
-                throw new ZENRIVIAFatalException("Failed to display the previous thumbnail image", err);
+                throw new PSWSFatalException("Failed to display the previous thumbnail image", err);
             }
         }
 
@@ -447,7 +446,7 @@ namespace DorlaRix
             }
             catch (Exception err)
             {
-                throw new ZENRIVIAFatalException("Failed to display the next thumbnail image", err);
+                throw new PSWSFatalException("Failed to display the next thumbnail image", err);
             }
         }
 
@@ -501,7 +500,7 @@ namespace DorlaRix
                     {
                         try
                         {
-                            throw new ZENRIVIAFatalException("Error setting thumbnail image url", err);
+                            throw new PSWSFatalException("Error setting thumbnail image url", err);
                         }
                         catch (Exception exception)
                         {
@@ -547,7 +546,7 @@ namespace DorlaRix
             catch (Exception err)
             {
                 ThumbImage.ImageUrl = string.Empty;
-                throw new ZENRIVIAFatalException("Failed to update the thumbnail image", err);
+                throw new PSWSFatalException("Failed to update the thumbnail image", err);
             }
             finally
             {
@@ -569,7 +568,7 @@ namespace DorlaRix
             }
             catch (Exception err)
             {
-                throw new ZENRIVIAFatalException("Failed to hide the properties icon", err);
+                throw new PSWSFatalException("Failed to hide the properties icon", err);
             }
         }
 
@@ -582,7 +581,7 @@ namespace DorlaRix
             }
             catch (Exception err)
             {
-                throw new ZENRIVIAFatalException("Failed to hide the properties icon", err);
+                throw new PSWSFatalException("Failed to hide the properties icon", err);
             }
         }
 
@@ -597,7 +596,7 @@ namespace DorlaRix
             }
             catch (Exception err)
             {
-                throw new ZENRIVIAFatalException("Failed to hide the navigation panel", err);
+                throw new PSWSFatalException("Failed to hide the navigation panel", err);
             }
         }
 
@@ -612,7 +611,7 @@ namespace DorlaRix
             }
             catch (Exception err)
             {
-                throw new ZENRIVIAFatalException("Failed to hide the navigation panel", err);
+                throw new PSWSFatalException("Failed to hide the navigation panel", err);
             }
         }
 
@@ -625,7 +624,7 @@ namespace DorlaRix
             }
             catch (Exception err)
             {
-                throw new ZENRIVIAFatalException("Failed to retrieve the resource string", err);
+                throw new PSWSFatalException("Failed to retrieve the resource string", err);
             }
 
             return resValue;
@@ -647,7 +646,7 @@ namespace DorlaRix
             }
             catch (Exception err)
             {
-                throw new ZENRIVIAFatalException("Failed to raise the thumbnail view's update event", err);
+                throw new PSWSFatalException("Failed to raise the thumbnail view's update event", err);
             }
         }
 
@@ -667,7 +666,7 @@ namespace DorlaRix
             }
             catch(Exception err)
             {
-                throw new ZENRIVIAFatalException("Failed to handle PrevPDFPageImgBtn Click event", err);
+                throw new PSWSFatalException("Failed to handle PrevPDFPageImgBtn Click event", err);
             }
         }
 
@@ -685,7 +684,7 @@ namespace DorlaRix
             }
             catch (Exception err)
             {
-                throw new ZENRIVIAFatalException("Failed to handle NextPDFPageImgBtn Click event", err);
+                throw new PSWSFatalException("Failed to handle NextPDFPageImgBtn Click event", err);
             }
         }
 
@@ -721,17 +720,17 @@ namespace DorlaRix
                 EventArgs eArgs = new EventArgs();
                 OnUpdateThumbNailEvent(eArgs);
 
-                int dummyHolder = 0;
-                if (Int32.TryParse(txtNumToBeParsed, out dummyHolder))
+                int pageNumber = 0;
+                if (Int32.TryParse(txtNumToBeParsed, out pageNumber))
                 {
-                    DisplayThumbNailImageAt(dummyHolder);
+                    DisplayThumbNailImageAt(pageNumber);
                 }
 
                 ViewState["ZENRIVIA_GOPAGE_TB_DONE"] = true;
             }
             catch (Exception err)
             {
-                throw new ZENRIVIAFatalException("Failed to handle the Current Page Changed event", err);
+                throw new PSWSFatalException("Failed to handle the Current Page Changed event", err);
             }
         }
 
@@ -763,7 +762,7 @@ namespace DorlaRix
             }
             catch (Exception err)
             {
-                throw new ZENRIVIAFatalException("Failed to render Hyperlink control", err);
+                throw new PSWSFatalException("Failed to render Hyperlink control", err);
             }
         }
 
@@ -798,7 +797,7 @@ namespace DorlaRix
             }
             catch (Exception err)
             {
-                throw new ZENRIVIAFatalException("Failed to render Hyperlink control", err);
+                throw new PSWSFatalException("Failed to render Hyperlink control", err);
             }
         }
     }

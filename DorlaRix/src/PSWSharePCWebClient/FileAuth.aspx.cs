@@ -519,9 +519,9 @@ namespace PSWSharePCWebClient
             }
         }
 
-        protected bool HasUserhavePermission(string filefullpath, string username, string password)
+        protected bool HasUserPermission(string filefullpath, string username, string password)
         {
-            bool has_permission = false;
+            bool hasPermission = false;
             
             Authenticator authenticator = new Authenticator();
             FileStream fileStr = null;
@@ -540,11 +540,11 @@ namespace PSWSharePCWebClient
                     {
                         string fileName;
                         // Open one of the files in the directory
-                        string[] tfilenames = System.IO.Directory.GetFiles(filefullpath);
+                        string[] fileNames = System.IO.Directory.GetFiles(filefullpath);
 
-                        if (tfilenames.Length > 0)
+                        if (fileNames.Length > 0)
                         {
-                            fileName = tfilenames[0];
+                            fileName = fileNames[0];
                             fileStr = System.IO.File.OpenRead(fileName);
 
                             if (fileStr != null)
@@ -580,7 +580,7 @@ namespace PSWSharePCWebClient
                         }
 
                         authenticator.Undo();
-                        has_permission = true;
+                        hasPermission = true;
                     }
                 }
             }
@@ -632,7 +632,7 @@ namespace PSWSharePCWebClient
                 throw new PSWSFatalException("Failed to check user permission information for shared folder", exc);
             }
 
-            return has_permission;
+            return hasPermission;
         }
 
         protected void Control_PreRender(object sender, System.EventArgs e)
@@ -767,7 +767,7 @@ namespace PSWSharePCWebClient
                             if ((parentFolder != null) &&
                                 (parentFolder.FolderID > 1))
                             {                                
-                                hasUserPermission = HasUserhavePermission(parentFolder.relativePath, userID, userPassword);
+                                hasUserPermission = HasUserPermission(parentFolder.relativePath, userID, userPassword);
 
                                 if (!hasUserPermission)
                                 {
