@@ -32,7 +32,7 @@ cp "$ROOT/stubs/Swift3D.pdf" "$RUN/C:/Swift3D.pdf"
 Xvfb :99 -screen 0 1024x768x24 -nolisten tcp > "$RUN/logs/xvfb.log" 2>&1 &
 echo $! > "$RUN/xvfb.pid"
 
-APPS="/PSWShareWebService:$ROOT/006_PSWShareWebService,/PSWSMFP:$ROOT/BrireZo,/:$ROOT/DorlaRix"
+APPS="/PSWShareWebService:$ROOT/PSWShareWebService,/PSWSMFP:$ROOT/BrireZo,/:$ROOT/DorlaRix"
 (cd "$RUN" && MONO_IOMAP=all DISPLAY=:99 LD_LIBRARY_PATH="$RUN/lib" exec fastcgi-mono-server4 --applications="$APPS" --socket=tcp:127.0.0.1:9000 \
     > "$RUN/logs/fastcgi.log" 2>&1) &
 echo $! > "$RUN/fastcgi.pid"
