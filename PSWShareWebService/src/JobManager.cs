@@ -46,7 +46,7 @@ namespace PSWShareWebService
 
         public string JobSessionID
         {
-            get { return jobManagerID_.ToString(); }
+            get { return jobManagerID_; }
         }
 
         private static int MAX_IN_BUFFER_LENGTH = 2048;
@@ -444,7 +444,7 @@ namespace PSWShareWebService
         private string GetTheJobDone(string jobTicket, string jobToken)
         {
             string strOutBuffer = string.Empty;
-            NetworkStream objNetworkWriteStream = null;
+            NetworkStream objNetworkStream = null;
             TcpClient objTcpClient = null;
 
             try
@@ -492,15 +492,15 @@ namespace PSWShareWebService
                 }
 
                 // write to the stream
-                objNetworkWriteStream = objTcpClient.GetStream();
+                objNetworkStream = objTcpClient.GetStream();
 
                 // prepare the stream
                 Byte[] outData = Encoding.Unicode.GetBytes(jobToken);
 
                 // now write the data
-                if (objNetworkWriteStream.CanWrite)
+                if (objNetworkStream.CanWrite)
                 {
-                    objNetworkWriteStream.Write(outData, 0, outData.Length);
+                    objNetworkStream.Write(outData, 0, outData.Length);
                 }
                 else
                 {
@@ -511,19 +511,19 @@ namespace PSWShareWebService
                 // read the whole data
 
                 byte[] inBuffer = new byte[MAX_IN_BUFFER_LENGTH];
-                bool bEnd = true;
+                bool bReading = true;
                 int nTotalLength = 0;
                 // a character split between two reads is kept by the decoder until its second byte comes
                 Decoder objDecoder = Encoding.Unicode.GetDecoder();
                 char[] inChars = new char[MAX_IN_BUFFER_LENGTH];
 
-                while (bEnd)
+                while (bReading)
                 {
                     int nLength = 0;
 
-                    if (objNetworkWriteStream.CanRead)
+                    if (objNetworkStream.CanRead)
                     {
-                        nLength = objNetworkWriteStream.Read(inBuffer, 0, inBuffer.Length);
+                        nLength = objNetworkStream.Read(inBuffer, 0, inBuffer.Length);
                     }
                     else
                     {
@@ -556,7 +556,7 @@ namespace PSWShareWebService
                         if (endLoc != -1)
                         {
                             strTemp = strTemp.Substring(0, endLoc);
-                            bEnd = false;
+                            bReading = false;
                         }
 
                         strOutBuffer += strTemp;
@@ -576,11 +576,11 @@ namespace PSWShareWebService
             finally
             {
                 // free the resources
-                if (objNetworkWriteStream != null)
+                if (objNetworkStream != null)
                 {
-                    objNetworkWriteStream.Close();
-                    objNetworkWriteStream.Dispose();
-                    objNetworkWriteStream = null;
+                    objNetworkStream.Close();
+                    objNetworkStream.Dispose();
+                    objNetworkStream = null;
                 }
 
                 if (objTcpClient != null)

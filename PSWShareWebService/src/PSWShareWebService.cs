@@ -25,11 +25,7 @@ namespace PSWShareWebService
         /// </summary>
         public PSWShareWebService()
         {
-            ElbeVel objElbeVel = new ElbeVel();
-
-            Type tyElbeVel = objElbeVel.GetType();
-
-            if (tyElbeVel.FullName == "ex")
+            if (typeof(ElbeVel).FullName == "ex")
             {
                 try
                 {
@@ -339,19 +335,19 @@ namespace PSWShareWebService
         public string CreateSubFolder(string sessionHost, string sessionUser,
             string subFolderName, int parentFolderIndex)
         {
-            string strFilesFound = string.Empty;
+            string strSubFolderObjects = string.Empty;
 
             try
             {
                 JobManager objJM = new JobManager();
 
-                strFilesFound = objJM.CreateSubFolder(sessionHost, sessionUser,
+                strSubFolderObjects = objJM.CreateSubFolder(sessionHost, sessionUser,
                     subFolderName, parentFolderIndex);
 
             }
             catch (Exception ex)
             {
-                strFilesFound = PrepareErrorMessage(ex);
+                strSubFolderObjects = PrepareErrorMessage(ex);
 
                 // add extra text to the excepion to identify specific issues
                 try
@@ -365,7 +361,7 @@ namespace PSWShareWebService
                 }
             }
 
-            return strFilesFound;
+            return strSubFolderObjects;
         }
 
         public static string PrepareErrorMessage(Exception ex)
