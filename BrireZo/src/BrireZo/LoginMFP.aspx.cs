@@ -485,17 +485,6 @@ namespace BrireZo
 
                     HttpSessionState currentSession = HttpContext.Current.Session;
 
-
-                    string domainName = string.Empty;
-                    string userNametemp = string.Empty;
-                    if (strUserID.Contains("\\") != false)
-                    {
-                        string[] userIDParts = strUserID.Split('\\');
-                        domainName = userIDParts[0];
-                        userNametemp = userIDParts[1];
-                    }
-                    Session["domainName"] = domainName;
-                    Session["userNametemp"] = userNametemp;
                     //user pref
 
                     Session["NoOf_Thumbnail_PerPage"] = 1;
